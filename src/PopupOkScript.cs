@@ -2,8 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-using SimpleJSON;
-using UnityEngine.Events;
 
 public class PopupOkScript : MonoBehaviour {
 

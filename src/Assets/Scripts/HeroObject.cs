@@ -40,6 +40,8 @@ public class HeroObject : MonoBehaviour {
 
 	public static bool popupOpen = false;
 
+	public static float SIX_HOURS = 21600f, TEN_MINUTES = 600f, THREE_SECONDS = 3f;
+
 	public string quote;
 
 	public class effect{

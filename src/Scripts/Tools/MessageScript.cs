@@ -20,7 +20,7 @@ public class MessageScript : MonoBehaviour {
         PopupOkScript.PopupOpen = true;
     }
 
-    public static void ShowOKMessage(string message, int id)
+    public static void ShowOKMessage(string message, int id = -1)
     {
         GameObject popup = (GameObject)Instantiate(Resources.Load("PopupOKDialog"));
         popup.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);

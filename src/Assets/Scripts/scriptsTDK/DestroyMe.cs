@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.AI;
 
 public class DestroyMe : MonoBehaviour {
 

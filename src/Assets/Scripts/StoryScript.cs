@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class StoryScript : MonoBehaviour {
+
+    public int tavernIndex;
+}
