@@ -169,7 +169,7 @@ public class GemScript : MonoBehaviour {
                         PlayerData.builderTimes[constructionIndex] = 1;
                 }
 
-                else if (sourceName == "StoreAd") {
+                else if (sourceName == "StoreAd" || sourceName == "GemsPanel") {
                     int reward = 5;
                     Debug.Log("Thank you!  Reward: " + reward + " Gems!");
                     MessageScript.ShowOKMessage("Thank you!  Reward: +" + reward + " Gems.", PopupOkScript.GemPopupID);
