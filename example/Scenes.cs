@@ -45,6 +45,7 @@ public static class Scenes
             Make("MainGameCanvas/quickItemButton").AddComponent<quickItemScript>();
             Make("MainGameCanvas/optionsButton").AddComponent<OptionsScript>();
             Make("SoundEffects").AddComponent<SoundEffects>();
+            Resources.Load<GameObject>("GemPrefab").GetComponent<GemButtonScript>(); // the gem bird's gem carries its script (falls, adds itself after 30 s)
         }
     }
 
