@@ -103,7 +103,7 @@ public class TavernScript : MonoBehaviour {
 				SoundEffects.PlayOpenThing ();
 			}
 		} else if (tavernIndex == 2) {
-			if (!TavernUpgradeScript.Tavern2UnderConstruction) {
+			if (!TavernScript.Tavern2UnderConstruction) {
 				GameObject newPopup = (GameObject)(Instantiate (Resources.Load ("TavernUpgradePopupPrefab2")));
 				newPopup.transform.SetParent (GameObject.Find ("MainGameCanvas").transform, false);
 				newPopup.transform.GetComponent<TavernUpgradeScript> ().tavernIndex = 2;
