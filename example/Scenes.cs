@@ -26,6 +26,8 @@ public static class Scenes
         else if (scene.buildIndex == 1)
         {
             Make("MainGameCanvas").AddComponent<PlayerData>();
+            Make("MainGameCanvas/QuestListParent/QuestList/Grid");
+            Make("MainGameCanvas/QuestList2/Grid");
             Make("MainGameCanvas/Town/SkyBackground/tavernImage").AddComponent<TavernScript>().TavernNumber = 1;
             Make("MainGameCanvas/Town/SkyBackground/guildHallImage").AddComponent<GuildHallScript>();
             Make("MainGameCanvas/Town/SkyBackground/marketplaceImage").AddComponent<MarketScript>();
