@@ -3206,6 +3206,7 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
                     heroObject.gameObject.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);
                     heroObject.setLocation("Travelling home...");
                     PlayerData.NumberOfQuests--;
+                    transform.SetParent(null);
                     TavernScript.SetQuestCount();
                     PlayerData.SaveData();
                     PlayerData.ShowBigText("Congratulations!\n\nArena Challenge Defeated!!!");
@@ -3268,6 +3269,7 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
                     SoundEffects.PlayJingle();
                     Destroy(gameObject);
 
+                    transform.SetParent(null);
                     TavernScript.SetQuestCount();
                     PlayerData.SaveData();
                     return;
@@ -3848,6 +3850,7 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
                 heroObject.gameObject.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);
                 heroObject.setLocation("Travelling home...");
                 PlayerData.NumberOfQuests--;
+                transform.SetParent(null);
                 TavernScript.SetQuestCount();
                 PlayerData.SaveData();
                 PlayerData.ShowBigText("Arena Challenge Failed!!");
