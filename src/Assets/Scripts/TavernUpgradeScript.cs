@@ -351,7 +351,7 @@ public class TavernUpgradeScript : MonoBehaviour
             }
 
             gameObject.transform.Find("textGoldCost").transform.GetComponent<Text>().text = "Upgrade Gold Cost: " + goldCost(PlayerData.tavern2Level, 2).StringVersionC();
-            gameObject.transform.Find("textPrestigeCost").transform.GetComponent<Text>().text = prestigeCost(TavernScript.BossLevelBeaten2,2).StringVersionC();
+            gameObject.transform.Find("textPrestigeCost").transform.GetComponent<Text>().text = prestigeCost(TavernScript.BossLevelBeaten2 + 5,2).StringVersionC();
             gameObject.transform.Find("textBuildTime").transform.GetComponent<Text>().text = "Build Time: " + QuestScript.FormatTime(buildTime(PlayerData.tavern2Level + 1 + 5));
             if (PlayerData.tavern2Level >= 5 && TavernScript.BossLevelBeaten2 >= 5)
             {
