@@ -1,0 +1,71 @@
+using UnityEngine;
+using Xunit;
+
+public class SkillTests
+{
+    const string Node = "skillGamePrefab(Clone)/backgroundColor/skillGameButton(Clone)";
+
+    // A new game with both tavern heroes hired: a Dwarven Fighter (rage) and a Rogue (treasure); chance made repeatable.
+    static void HireTwo()
+    {
+        Game.New();
+        Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
+        Game.Run("click tavernImage/heroPanel1/HeroPrefab(Clone) HeroObject.Click");
+        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
+        Game.Run("click tavernImage/heroPanel2/HeroPrefab(Clone) HeroObject.Click");
+        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
+        while (GameObject.Find("PopupOKDialog(Clone)") != null) Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
+        PlayerData.Rand = new System.Random(1);
+    }
+
+    [Fact]
+    public void ASkillStartsTheSkillGameWhoseTapsGiveItsEffect()
+    {
+        HireTwo();
+        HeroObject fighter = GuildHallScript.bedroom1Hero;
+        PlayerData.gemsCollectedToday = 10;
+        Game.Run("click SkillPanel/Panel/SkillButtonPrefab(Clone) SkillScript.ClickSkillButton");
+        Assert.True(SkillScript.skillGameActive);
+        Game.Run("wait 2");
+        Assert.Contains("textTime: 12s", Game.Run("text MainGameCanvas/skillGamePrefab(Clone)"));
+        Game.Run("tap " + Node);
+        Assert.True(fighter.SelfBoostMultiplier() > 1);
+
+        Game.Run("wait 14");
+        Assert.False(SkillScript.skillGameActive);
+        Assert.Contains("Skill Summary\\n\\nRage: 1 Collected", Game.Run("text MainGameCanvas/PopupOKDialog(Clone)"));
+        Assert.Contains("SkillButtonPrefab(Clone)/Text: 4m", Game.Run("text SkillPanel"));
+        Game.Run("click SkillPanel/Panel/SkillButtonPrefab(Clone) SkillScript.ClickSkillButton");
+        Assert.False(SkillScript.skillGameActive);
+    }
+
+    [Fact]
+    public void AGemInTheSkillGameGivesADailyGem()
+    {
+        HireTwo();
+        Game.Run("click SkillPanel/Panel/SkillButtonPrefab(Clone) SkillScript.ClickSkillButton");
+        Game.Run("wait 2");
+        Game.Find<SkillGameObjectScript>(Node).sID = 777;
+        Game.Run("tap " + Node);
+        Assert.Equal(11, PlayerData.Gems.toDouble());
+        Assert.Contains("Daily Gems Collected: 1/10", Game.Run("text MainGameCanvas"));
+    }
+
+    [Fact]
+    public void WithTheSkillGameOffASkillActsAtOnceAndNotForTheKnockedOut()
+    {
+        HireTwo();
+        OptionsScript.SkillGameDisabled = true;
+        HeroObject rogue = GuildHallScript.bedroom2Hero;
+        double gold = PlayerData.GoldPieces.toDouble();
+        rogue.skill.ClickSkillButton();
+        Assert.False(SkillScript.skillGameActive);
+        Assert.Equal(gold + 12, PlayerData.GoldPieces.toDouble());
+
+        HeroObject fighter = GuildHallScript.bedroom1Hero;
+        fighter.currentBaseHealth = new IdleNumber(0);
+        fighter.skill.ClickSkillButton();
+        Assert.Equal(1, fighter.SelfBoostMultiplier());
+        Assert.True(fighter.skill.skillReady);
+    }
+}
