@@ -72,6 +72,7 @@ public class QuestPopupScript : MonoBehaviour
                 PlayerData.NumberOfQuests--;
             }            
             Destroy(questObject);
+            questObject.transform.SetParent(null);
             PopupOpen = false;
             Destroy(gameObject);
             TavernScript.SetQuestCount();
