@@ -87,6 +87,24 @@ public class BossTests
     }
 
     [Fact]
+    public void AnAbandonedBossQuestCanBeTakenAgain()
+    {
+        HireAHero();
+        PlayerData.Prestige = new IdleNumber(35);
+        Game.Run("click tavernImage TavernScript.tavernLevelButtonClick 1");
+        Game.Run("click " + Popup + " TavernUpgradeScript.acceptQuestClick");
+        Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
+        Game.Run("click " + Quest + " QuestScript.QuestClick");
+        Game.Run("click QuestPopupPrefab(Clone) QuestPopupScript.ClickButton");
+        Assert.Null(GameObject.Find(Quest));
+
+        Game.Run("click tavernImage TavernScript.tavernLevelButtonClick 1");
+        Assert.NotNull(GameObject.Find(Popup + "/acceptQuestButton"));
+        Game.Run("click " + Popup + " TavernUpgradeScript.acceptQuestClick");
+        Assert.Contains("questName: Boss: Ursa Major", Game.Run("text QuestList"));
+    }
+
+    [Fact]
     public void TheSecondTavernShowsThePrestigeItsBossQuestNeeds()
     {
         HireAHero();
