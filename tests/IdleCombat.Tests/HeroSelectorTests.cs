@@ -25,7 +25,7 @@ public class HeroSelectorTests
     {
         QuestScript quest = HireTwoAndAcceptAQuest();
         HeroObject first = GuildHallScript.bedroom1Hero, second = GuildHallScript.bedroom2Hero;
-        IdleNumber gold = new IdleNumber(PlayerData.GoldPieces);
+        double gold = PlayerData.GoldPieces.toDouble();
 
         Game.Run("click QuestList/Grid/QuestPrefab(Clone) QuestScript.emptyQuestButtonClick");
         Assert.Contains("nameText: " + first.Name, Game.Run("text QuestHeroSelectorPrefab(Clone)"));
@@ -33,7 +33,7 @@ public class HeroSelectorTests
         Assert.Same(first, quest.heroObject);
         Assert.Null(GameObject.Find("QuestHeroSelectorPrefab(Clone)"));
         Game.Run("wait 300 1");
-        Assert.True(PlayerData.GoldPieces.toDouble() > gold.toDouble());
+        Assert.True(PlayerData.GoldPieces.toDouble() > gold);
         Assert.True(first.Experience.toDouble() > 0);
 
         MineScript.Level = 1;
