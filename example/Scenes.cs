@@ -26,6 +26,8 @@ public static class Scenes
         else if (scene.buildIndex == 1)
         {
             Make("MainGameCanvas").AddComponent<PlayerData>();
+            Make("MainGameCanvas/QuestListParent/QuestList/Grid");
+            Make("MainGameCanvas/QuestList2/Grid");
             Make("MainGameCanvas/Town/SkyBackground/tavernImage").AddComponent<TavernScript>().TavernNumber = 1;
             Make("MainGameCanvas/Town/SkyBackground/guildHallImage").AddComponent<GuildHallScript>();
             Make("MainGameCanvas/Town/SkyBackground/marketplaceImage").AddComponent<MarketScript>();
@@ -46,6 +48,8 @@ public static class Scenes
             Make("MainGameCanvas/optionsButton").AddComponent<OptionsScript>();
             Make("SoundEffects").AddComponent<SoundEffects>();
             Resources.Load<GameObject>("GemPrefab").GetComponent<GemButtonScript>(); // the gem bird's gem carries its script (falls, adds itself after 30 s)
+            HeroObject heroPrefab = Resources.Load<GameObject>("HeroPrefab").GetComponent<HeroObject>();
+            heroPrefab.textAnimationPrefab = heroPrefab.transform.Find("AnimatedText").gameObject;
         }
     }
 
