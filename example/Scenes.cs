@@ -45,6 +45,8 @@ public static class Scenes
             Make("MainGameCanvas/quickItemButton").AddComponent<quickItemScript>();
             Make("MainGameCanvas/optionsButton").AddComponent<OptionsScript>();
             Make("SoundEffects").AddComponent<SoundEffects>();
+            HeroObject heroPrefab = Resources.Load<GameObject>("HeroPrefab").GetComponent<HeroObject>();
+            heroPrefab.textAnimationPrefab = heroPrefab.transform.Find("AnimatedText").gameObject;
         }
     }
 
