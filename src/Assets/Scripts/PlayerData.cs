@@ -2449,6 +2449,9 @@ public class PlayerData : MonoBehaviour {
                 if (constructionPrefabs.Count > i) {
                     GameObject temp = constructionPrefabs[i];
                     constructionPrefabs.RemoveAt(i);
+                    for (int j = i; j < constructionPrefabs.Count; j++) {
+                        constructionPrefabs[j].transform.GetComponent<GemScript>().constructionIndex = j;
+                    }
                     GameObject.Destroy(temp);
                 }
 
