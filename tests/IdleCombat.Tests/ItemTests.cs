@@ -104,6 +104,8 @@ public class ItemTests
     public void TheLootPopupPutsTheItemInTheChestOrSellsIt()
     {
         Game.New();
+        ApothecaryScript.Level = 1;
+        ApothecaryScript.SetBuilding();
         ApothecaryScript.itemName = "Skill Potion";
         ApothecaryScript.secondsToFinishItem = 0;
         Game.Run("click apothecaryImage ApothecaryScript.ClickItem 1");
