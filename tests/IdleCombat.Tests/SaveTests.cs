@@ -48,6 +48,8 @@ public class SaveTests
         Game.Run("click HeroSelectorPrefab(Clone) HeroSelectorScript.Click");
         Game.Run("key Escape");
         MoveSaveBack(10);
+        // The start button's handler, called outside a frame: the scene loads at once, and the game's
+        // random source is fixed before the first frame loads the save.
         Game.Find<LoadOnClick>("TitleCanvas/startButton").LoadScene(1);
         PlayerData.Rand = new System.Random(1);
         Game.Run("wait 1");
