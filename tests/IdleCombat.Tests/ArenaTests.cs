@@ -11,9 +11,8 @@ public class ArenaTests
     {
         Game.New();
         Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
-        Game.Run("click tavernImage/heroPanel1/HeroPrefab(Clone) HeroObject.Click");
-        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
-        while (GameObject.Find("PopupOKDialog(Clone)") != null) Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
+        Game.Hire(1);
+        Game.CloseMessages();
         PlayerData.Prestige = new IdleNumber(prestige);
         PlayerData.Rand = new System.Random(1);
         return GuildHallScript.bedroom1Hero;

@@ -7,8 +7,7 @@ public class BuildingTests
     static HeroObject NewGameWithAHero()
     {
         Game.New();
-        Game.Run("click tavernImage/heroPanel1/HeroPrefab(Clone) HeroObject.Click");
-        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
+        Game.Hire(1);
         PlayerData.GoldPieces = new IdleNumber(1000000);
         return GuildHallScript.HeroList()[0];
     }

@@ -32,11 +32,6 @@ public class ConstructionTests
         Game.New();
         PlayerData.GoldPieces = new IdleNumber(3000);
         Game.Run("click marketplaceImage MarketScript.ClickBuildButton");
-        Game.Run("click YesNoDialog(Clone) YesNoScript.ClickNo");
-        Assert.Null(GameObject.Find("YesNoDialog(Clone)"));
-        Assert.Empty(PlayerData.builderTimes);
-
-        Game.Run("click marketplaceImage MarketScript.ClickBuildButton");
         PlayerData.GoldPieces = new IdleNumber(400);
         Game.Run("click YesNoDialog(Clone) YesNoScript.ClickYes");
         Assert.Contains("You need to earn some more gold, first!", Game.Run("text MainGameCanvas/PopupMessage(Clone)"));

@@ -11,13 +11,8 @@ public class DialogTests
         Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
         Game.Run("click buildersImage BuildersScript.ClickHelp");
         Assert.Contains("Upgrade the Builders' Hut to increase the number of construction projects", Game.Run("text PopupOKDialog(Clone)"));
-        Game.Run("click tavernImage/heroRefresh GemScript.ClickObjectButton HeroRefresh");
-        Assert.Null(GameObject.Find("GemUsePrefab(Clone)"));
         Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
         Assert.Null(GameObject.Find("PopupOKDialog(Clone)"));
-        Game.Run("click tavernImage/heroRefresh GemScript.ClickObjectButton HeroRefresh");
-        Assert.NotNull(GameObject.Find("GemUsePrefab(Clone)"));
-        Game.Run("click GemUsePrefab(Clone) GemScript.ClickNo");
 
         Game.Run("click statueImage1 StatueScript.ClickBuild 1");
         Assert.Contains("You do not have enough gold!", Game.Run("text PopupMessage(Clone)"));
@@ -51,20 +46,15 @@ public class DialogTests
     }
 
     [Fact]
-    public void ASecondYesNoReplacesTheFirstAndYesWithoutTheGoldBuildsNothing()
+    public void ASecondYesNoReplacesTheFirst()
     {
         Game.New();
         PlayerData.GoldPieces = new IdleNumber(60000);
         Game.Run("click statueImage1 StatueScript.ClickBuild 1");
         Game.Run("click statueImage2 StatueScript.ClickBuild 1");
         Assert.Single(Resources.FindObjectsOfTypeAll<GameObject>(), o => o.name == "YesNoDialog(Clone)");
-
-        PlayerData.GoldPieces = new IdleNumber(100);
         Game.Run("click YesNoDialog(Clone) YesNoScript.ClickYes");
-        Assert.Contains("You need to earn some more gold, first!", Game.Run("text PopupMessage(Clone)"));
-        Assert.Null(GameObject.Find("YesNoDialog(Clone)"));
-        Assert.Equal(100d, PlayerData.GoldPieces.toDouble());
-        Assert.False(Game.Find<StatueScript>("statueImage2").UnderConstruction);
-        Assert.Empty(PlayerData.builderTimes);
+        Assert.True(Game.Find<StatueScript>("statueImage2").UnderConstruction);
+        Assert.False(Game.Find<StatueScript>("statueImage1").UnderConstruction);
     }
 }

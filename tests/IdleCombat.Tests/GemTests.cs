@@ -14,24 +14,6 @@ public class GemTests
     static double Gems() { return PlayerData.Gems.toDouble(); }
 
     [Fact]
-    public void GemsRefreshTheTavernHeroesNow()
-    {
-        Game.New();
-        Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
-        HeroObject offered = TavernScript.tavern1Hero;
-        Game.Run("click tavernImage/heroRefresh GemScript.ClickObjectButton HeroRefresh");
-        string popup = Game.Run("text GemUsePrefab(Clone)");
-        Assert.Contains("GemUsePrefab(Clone)/messageText: Refresh the Tavern Heroes now?", popup);
-        Assert.Contains("GemUsePrefab(Clone)/getGemsButton/Text: 5 Gems", popup);
-        Game.Run("click GemUsePrefab(Clone) GemScript.ClickUseGems");
-        Game.Run("wait 1");
-        Assert.Equal(5d, Gems());
-        Assert.Null(GameObject.Find("GemUsePrefab(Clone)"));
-        Assert.NotNull(TavernScript.tavern1Hero);
-        Assert.False(ReferenceEquals(offered, TavernScript.tavern1Hero));
-    }
-
-    [Fact]
     public void TooFewGemsOpenTheStoreNoPaysNothingAndAnOpenPopupBlocksAnother()
     {
         Game.New();

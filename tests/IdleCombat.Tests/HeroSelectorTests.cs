@@ -10,12 +10,9 @@ public class HeroSelectorTests
     {
         Game.New();
         Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
-        Game.Run("click tavernImage/heroPanel1/HeroPrefab(Clone) HeroObject.Click");
-        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
-        Game.Run("click tavernImage/heroPanel2/HeroPrefab(Clone) HeroObject.Click");
-        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
-        Game.Run("click tavernImage/questPanel1/TavernQuestPrefab(Clone) TavernQuestScript.QuestClick true");
-        Game.Run("click QuestPopupPrefab(Clone) QuestPopupScript.ClickButton");
+        Game.Hire(1);
+        Game.Hire(2);
+        Game.AcceptQuest(1);
         PlayerData.Rand = new System.Random(1);
         return Game.Find<QuestScript>("QuestList/Grid/QuestPrefab(Clone)");
     }

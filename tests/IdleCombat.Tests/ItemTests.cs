@@ -9,8 +9,7 @@ public class ItemTests
         Game.New();
         Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
         Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
-        Game.Run("click tavernImage/heroPanel1/HeroPrefab(Clone) HeroObject.Click");
-        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
+        Game.Hire(1);
         Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
         return GuildHallScript.HeroList()[0];
     }

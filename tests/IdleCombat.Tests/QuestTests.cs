@@ -10,13 +10,11 @@ public class QuestTests
     {
         Game.New();
         Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
-        Game.Run("click tavernImage/heroPanel1/HeroPrefab(Clone) HeroObject.Click");
-        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
-        Game.Run("click tavernImage/questPanel1/TavernQuestPrefab(Clone) TavernQuestScript.QuestClick true");
-        Game.Run("click QuestPopupPrefab(Clone) QuestPopupScript.ClickButton");
+        Game.Hire(1);
+        Game.AcceptQuest(1);
         Game.Run("click " + Quest + " QuestScript.emptyQuestButtonClick");
         Game.Run("click QuestHeroSelectorPrefab(Clone)/HeroList/HeroGrid/HeroSelectorPrefab(Clone) HeroSelectorScript.Click");
-        while (GameObject.Find("PopupOKDialog(Clone)") != null) Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
+        Game.CloseMessages();
         PlayerData.Rand = new System.Random(1);
         Game.Run("wait 2");
         return Game.Find<QuestScript>(Quest);
@@ -142,8 +140,7 @@ public class QuestTests
     {
         Game.New();
         Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
-        Game.Run("click tavernImage/heroPanel1/HeroPrefab(Clone) HeroObject.Click");
-        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
+        Game.Hire(1);
         HeroObject hero = GuildHallScript.bedroom1Hero;
         double strength = hero.baseStrength.toDouble();
         hero.Experience = new IdleNumber(hero.TotalXPToNextLevel());

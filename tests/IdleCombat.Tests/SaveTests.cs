@@ -40,10 +40,8 @@ public class SaveTests
     {
         Game.New();
         PlayerData.tutorialID = 10;
-        Game.Run("click tavernImage/heroPanel1/HeroPrefab(Clone) HeroObject.Click");
-        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
-        Game.Run("click tavernImage/questPanel1/TavernQuestPrefab(Clone) TavernQuestScript.QuestClick true");
-        Game.Run("click QuestPopupPrefab(Clone) QuestPopupScript.ClickButton");
+        Game.Hire(1);
+        Game.AcceptQuest(1);
         Game.Run("click QuestList/Grid/QuestPrefab(Clone) QuestScript.emptyQuestButtonClick");
         Game.Run("click HeroSelectorPrefab(Clone) HeroSelectorScript.Click");
         Game.Run("key Escape");
@@ -60,10 +58,8 @@ public class SaveTests
     {
         Game.New();
         PlayerData.tutorialID = 10;
-        Game.Run("click tavernImage/heroPanel1/HeroPrefab(Clone) HeroObject.Click");
-        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
-        Game.Run("click tavernImage/questPanel1/TavernQuestPrefab(Clone) TavernQuestScript.QuestClick true");
-        Game.Run("click QuestPopupPrefab(Clone) QuestPopupScript.ClickButton");
+        Game.Hire(1);
+        Game.AcceptQuest(1);
         string hired = GuildHallScript.bedroom1Hero.Name;
         string inTavern = TavernScript.tavern2Hero.Name;
         string tavernQuest = TavernScript.tavern2Quest.QuestName;
@@ -153,8 +149,7 @@ public class SaveTests
     public void ComingBackAfterAMinuteAwayReloadsTheGame()
     {
         Game.New();
-        Game.Run("click tavernImage/heroPanel1/HeroPrefab(Clone) HeroObject.Click");
-        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
+        Game.Hire(1);
         string hired = GuildHallScript.bedroom1Hero.Name;
 
         // Back within the minute: nothing happens.

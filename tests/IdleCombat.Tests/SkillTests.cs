@@ -10,11 +10,9 @@ public class SkillTests
     {
         Game.New();
         Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
-        Game.Run("click tavernImage/heroPanel1/HeroPrefab(Clone) HeroObject.Click");
-        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
-        Game.Run("click tavernImage/heroPanel2/HeroPrefab(Clone) HeroObject.Click");
-        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
-        while (GameObject.Find("PopupOKDialog(Clone)") != null) Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
+        Game.Hire(1);
+        Game.Hire(2);
+        Game.CloseMessages();
         PlayerData.Rand = new System.Random(1);
     }
 

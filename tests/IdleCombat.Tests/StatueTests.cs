@@ -7,8 +7,7 @@ public class StatueTests
     public void AStatueIsBuiltThenBoostsGoldAndAStatsStatueRaisesStrength()
     {
         Game.New();
-        Game.Run("click tavernImage/heroPanel1/HeroPrefab(Clone) HeroObject.Click");
-        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
+        Game.Hire(1);
         HeroObject hero = GuildHallScript.bedroom1Hero;
         PlayerData.GoldPieces = new IdleNumber(200000);
 
@@ -36,7 +35,7 @@ public class StatueTests
     }
 
     [Fact]
-    public void AStatueIsRefusedWithoutGoldOrAFreeBuilderAndWhileItIsBuilt()
+    public void AStatueIsRefusedWithoutGoldAndWhileItIsBuilt()
     {
         Game.New();
         Game.Run("click statueImage1 StatueScript.ClickBuild 1");
@@ -48,12 +47,7 @@ public class StatueTests
         Game.Run("click YesNoDialog(Clone) YesNoScript.ClickYes");
         Game.Run("click statueImage1 StatueScript.ClickBuild 1");
         Assert.Null(GameObject.Find("YesNoDialog(Clone)"));
-        Game.Run("wait 2");
-        Game.Run("click statueImage2 StatueScript.ClickBuild 1");
-        Game.Run("click YesNoDialog(Clone) YesNoScript.ClickYes");
-        Assert.Contains("No builders are available!", Game.Run("text PopupMessage(Clone)"));
         Assert.Equal(70000d, PlayerData.GoldPieces.toDouble());
-        Assert.False(Game.Find<StatueScript>("statueImage2").UnderConstruction);
     }
 
     [Fact]

@@ -49,6 +49,26 @@ public static class Game
         return output.ToString();
     }
 
+    // Hires the hero of the tavern's heroPanel1, heroPanel2... through its popup.
+    public static void Hire(int panel)
+    {
+        Run("click tavernImage/heroPanel" + panel + "/HeroPrefab(Clone) HeroObject.Click");
+        Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
+    }
+
+    // Accepts the quest of the tavern's questPanel1, questPanel2... through its popup.
+    public static void AcceptQuest(int panel)
+    {
+        Run("click tavernImage/questPanel" + panel + "/TavernQuestPrefab(Clone) TavernQuestScript.QuestClick true");
+        Run("click QuestPopupPrefab(Clone) QuestPopupScript.ClickButton");
+    }
+
+    // Clicks OK on every message that is open (the tutorial's among them).
+    public static void CloseMessages()
+    {
+        while (GameObject.Find("PopupOKDialog(Clone)") != null) Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
+    }
+
     public static T Find<T>(string path)
     {
         return GameObject.Find(path).GetComponent<T>();

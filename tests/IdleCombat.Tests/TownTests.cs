@@ -7,7 +7,7 @@ public class TownTests
     static void NewGame()
     {
         Game.New();
-        while (GameObject.Find("PopupOKDialog(Clone)") != null) Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
+        Game.CloseMessages();
         PlayerData.Rand = new System.Random(1);
     }
 
@@ -15,7 +15,7 @@ public class TownTests
     {
         Game.Run("click tavernImage/" + panel + "/HeroPrefab(Clone) HeroObject.Click");
         Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
-        while (GameObject.Find("PopupOKDialog(Clone)") != null) Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
+        Game.CloseMessages();
     }
 
     [Fact]

@@ -30,8 +30,7 @@ public class TutorialTests
         Assert.Null(GameObject.Find("QuestPopupPrefab(Clone)"));
         Assert.Equal(6, PlayerData.tutorialID);
 
-        Game.Run("click tavernImage/heroPanel1/HeroPrefab(Clone) HeroObject.Click");
-        Game.Run("click HeroPopupPrefab(Clone) HeroPopupScript.ClickHire");
+        Game.Hire(1);
         Assert.Contains("Nice choice!", Message());
         Game.Run("click PopupOKDialog(Clone) PopupOkScript.OkClick");
 
