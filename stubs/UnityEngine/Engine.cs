@@ -62,7 +62,7 @@ namespace UnityEngine
         internal static readonly List<KeyValuePair<Action, double>> invokes = new List<KeyValuePair<Action, double>>();
         internal static readonly List<KeyValuePair<Object, double>> pendingDestroys = new List<KeyValuePair<Object, double>>();
         internal static HashSet<string> destroyedNames = new HashSet<string>();
-        internal static long nextOrder, frame;
+        internal static long frame;
         internal static double clock;
         internal static bool inFrame;
         internal static int pendingScene = -1;

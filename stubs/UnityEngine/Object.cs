@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -63,7 +62,6 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal readonly long order = World.nextOrder++;
         internal bool inScene = true, unplaced, keptOnLoad;
         bool active = true;
         RectTransform rect;
