@@ -1,5 +1,6 @@
 // The host's part of Unity: runs the frames and hands the player's clicks, taps and keys to the game.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -42,7 +43,7 @@ public static class Host
     // Calls a public handler on a component, as a Button's onClick does.
     public static void Click(string path, string handler, string argument, TextWriter output)
     {
-        GameObject target = GameObject.Find(path);
+        GameObject target = Lookup(path);
         string[] parts = handler.Split('.');
         Type type = parts.Length == 2 ? FindType(parts[0]) : null;
         MethodInfo method = type == null ? null : type.GetMethods().FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == (argument == null ? 0 : 1));
@@ -60,7 +61,7 @@ public static class Host
     // Hands a pointer entering the object to its IPointerEnterHandlers, as Unity's event system does.
     public static void Tap(string path, TextWriter output)
     {
-        GameObject target = GameObject.Find(path);
+        GameObject target = Lookup(path);
         IPointerEnterHandler[] handlers = target == null ? new IPointerEnterHandler[0]
             : target.transform.GetComponentsInChildren<IPointerEnterHandler>().Where(h => ((Component)h).gameObject == target).ToArray();
         if (handlers.Length == 0) output.WriteLine("nothing to tap at " + path);
@@ -70,10 +71,20 @@ public static class Host
     // Prints every non-empty Text under the object, with its path.
     public static void Text(string path, TextWriter output)
     {
-        GameObject target = GameObject.Find(path);
+        GameObject target = Lookup(path);
         if (target == null) { output.WriteLine("no object " + path); return; }
         foreach (Text text in target.transform.GetComponentsInChildren<Text>())
             if (!string.IsNullOrEmpty(text.text)) output.WriteLine(PathOf(text.transform) + ": " + text.text.Replace("\n", "\\n"));
+    }
+
+    // Finds the object as GameObject.Find does; a last part "name#n" is the n-th active object of that name under the rest of the path.
+    static GameObject Lookup(string path)
+    {
+        int mark = path.LastIndexOf('#'), slash = path.LastIndexOf('/');
+        if (mark < 0 || mark < slash || !int.TryParse(path.Substring(mark + 1), out int n)) return GameObject.Find(path);
+        GameObject parent = slash < 0 ? null : GameObject.Find(path.Substring(0, slash));
+        IEnumerable<GameObject> siblings = slash < 0 ? Engine.Roots() : parent == null ? new GameObject[0] : parent.transform.Cast<Transform>().Select(t => t.gameObject);
+        return siblings.Where(g => g.name == path.Substring(slash + 1, mark - slash - 1) && g.activeSelf).Skip(n - 1).FirstOrDefault();
     }
 
     static string PathOf(Transform t)

@@ -3451,6 +3451,16 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
 
     public void RemoveHero()
     {
+        if (heroObject != null)
+        {
+            heroObject.timeToTravel = qSegments[0].modifiedTimeToComplete;
+            heroObject.timeTravelledHome = 0;
+            heroObject.gameObject.transform.position = new Vector2(10000, 10000);
+            heroObject.gameObject.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);
+            heroObject.setLocation("Travelling home...");
+            Color color = gameObject.transform.Find("adventurerImage").GetComponent<Image>().color;
+            gameObject.transform.Find("adventurerImage").GetComponent<Image>().color = new Color(color.r, color.g, color.b, 1);
+        }
         gameObject.transform.Find("textCount").transform.GetComponent<Text>().text = string.Empty;
         gameObject.transform.Find("enemyImage").transform.GetComponent<Image>().color = new Color(1, 1, 1, 0);
         questProgressText.text = "Waiting for an adventurer...";
@@ -3467,6 +3477,7 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
         qSegmentIndex = 0;
         travelRemoved = false;
         Start();
+        PlayerData.SaveData();
     }
     
     public void SetHero(bool leaveTimeAlone, bool noTravel)

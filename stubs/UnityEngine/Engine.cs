@@ -46,6 +46,9 @@ namespace UnityEngine
             if (World.pendingScene >= 0) World.Load();
         }
 
+        // The scene's objects that have no parent, for the host.
+        public static GameObject[] Roots() { return World.all.Where(g => g.inScene && g.transform.parent == null).ToArray(); }
+
         public static void PressKey(KeyCode key) { Input.keysPressed.Add(key); }
 
         public static void Focus(bool focus)

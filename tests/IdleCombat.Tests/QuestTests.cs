@@ -57,6 +57,25 @@ public class QuestTests
     }
 
     [Fact]
+    public void ARemovedHeroComesHomeAndCanBeSentAgain()
+    {
+        QuestScript quest = SendAHero();
+        HeroObject hero = quest.heroObject;
+        Game.Run("click " + Quest + " QuestScript.RemoveHero");
+        Game.Run("wait 120 1");
+        Assert.Equal("Location: Guildhall", hero.location);
+        Assert.Same(GuildHallScript.bedroom1Hero, hero);
+
+        Game.Run("click " + Quest + " QuestScript.QuestClick");
+        Assert.Contains("Button/Text: Abandon Quest", Game.Run("text QuestPopupPrefab(Clone)"));
+        Game.Run("click QuestPopupPrefab(Clone) QuestPopupScript.CloseButtonClick");
+        Game.Run("click " + Quest + " QuestScript.emptyQuestButtonClick");
+        Game.Run("click QuestHeroSelectorPrefab(Clone)/HeroList/HeroGrid/HeroSelectorPrefab(Clone) HeroSelectorScript.Click");
+        Assert.Same(hero, quest.heroObject);
+        Assert.Equal(quest.transform, hero.transform.parent);
+    }
+
+    [Fact]
     public void ATreasureOnlyOpensOnceFoundAndEveryTenthLevelFindsOne()
     {
         QuestScript quest = SendAHero();
