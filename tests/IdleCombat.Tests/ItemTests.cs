@@ -29,8 +29,7 @@ public class ItemTests
         Assert.Equal(2, ChestScript.consumableItemQuantity("Pep Potion"));
         Assert.Contains("effectText: BOOST: 2X", Game.Run("text MainGameCanvas/effectImage"));
 
-        // The second row (Health Potion): the host names only the first one.
-        GameObject.Find("InventoryPrefab(Clone)/ConsumablesPanel/Grid").transform.GetChild(1).GetComponent<ItemScript>().ClickItem();
+        Game.Run("click InventoryPrefab(Clone)/ConsumablesPanel/Grid/ItemPrefab(Clone)#2 ItemScript.ClickItem");
         Game.Run("click ItemPopupPrefab(Clone) ItemScript.sellItem");
         Assert.Equal(2, ChestScript.consumableItemQuantity("Health Potion"));
         Assert.Equal(125d, PlayerData.GoldPieces.toDouble());
@@ -45,6 +44,25 @@ public class ItemTests
         Game.Run("wait 1");
         Assert.False(ChestScript.IsOpen);
         Assert.Null(GameObject.Find("InventoryPrefab(Clone)"));
+    }
+
+    [Fact]
+    public void ASoldTrophyPaysAndIsGoneFromTheChest()
+    {
+        NewGameWithAHero();
+        ChestScript.Trophies.Add("Quicksilver Charm");
+        PlayerData.GoldPieces = new IdleNumber(0);
+        Game.Run("click MainGameCanvas/Chest ChestScript.ChestClick");
+        Game.Run("click InventoryPrefab(Clone)/TrophiesPanel/Grid/ItemPrefab(Clone) ItemScript.ClickItem");
+        Game.Run("click ItemPopupPrefab(Clone) ItemScript.sellItem");
+        Assert.True(PlayerData.GoldPieces.toDouble() > 0);
+        Assert.Empty(ChestScript.Trophies);
+
+        Game.Run("wait 0.5");
+        Game.Run("click InventoryPrefab(Clone) DestroyMe.FinishInventoryPopup");
+        Game.Run("wait 1");
+        Game.Run("click MainGameCanvas/Chest ChestScript.ChestClick");
+        Assert.Null(GameObject.Find("InventoryPrefab(Clone)/TrophiesPanel/Grid/ItemPrefab(Clone)"));
     }
 
     [Fact]

@@ -60,6 +60,7 @@ public class ShopTests
         string popup = Game.Run("text MarketUpgradePrefab(Clone)");
         Assert.Contains("textMarketLevel: Market, Level 1", popup);
         Assert.Contains("textGoldCost: 5.0k", popup);
+        Assert.Contains("textBuildTime: 30m", popup);
         Game.Run("click MarketUpgradePrefab(Clone) MarketScript.ClickUpgradeButton");
         Assert.Null(GameObject.Find("YesNoDialog(Clone)"));
 
@@ -68,7 +69,9 @@ public class ShopTests
         Game.Run("click YesNoDialog(Clone) YesNoScript.ClickYes");
         Assert.True(MarketScript.UnderConstruction);
         Assert.Equal(0d, PlayerData.GoldPieces.toDouble());
-        Game.Run("wait 5460 60");
+        Game.Run("wait 1740 60");
+        Assert.True(MarketScript.UnderConstruction);
+        Game.Run("wait 120 60");
         Assert.Equal(2, MarketScript.MarketLevel);
         Assert.False(MarketScript.UnderConstruction);
     }
@@ -138,7 +141,7 @@ public class ShopTests
         Assert.Null(GameObject.Find("BlacksmithUpgradePrefab(Clone)"));
         Game.Run("click YesNoDialog(Clone) YesNoScript.ClickYes");
         Assert.Equal(0d, PlayerData.GoldPieces.toDouble());
-        Game.Run("wait 21660 60");
+        Game.Run("wait 10860 60");
         Assert.Equal(2, BlacksmithScript.Level);
     }
 }

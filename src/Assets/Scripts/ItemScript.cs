@@ -32,6 +32,7 @@ public class ItemScript : MonoBehaviour {
             itemPopup.transform.GetComponent<ItemScript>().SetItem(itemName, itemPopup, gameObject);
             itemPopup.transform.GetComponent<ItemScript>().InShop = InShop;
             itemPopup.transform.GetComponent<ItemScript>().shopIndex = shopIndex;
+            itemPopup.transform.GetComponent<ItemScript>().type = type;
             itemPopup.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);
 
             if ( type == TYPE_TROPHY )
@@ -865,6 +866,13 @@ public class ItemScript : MonoBehaviour {
                 for ( int i=0;i<ChestScript.ConsumableItems.Count; i++ ) {
                     if ( ChestScript.ConsumableItems[i] == itemName ) { 
                         ChestScript.ConsumableItems.RemoveAt(i);
+                        break;
+                    }
+                }
+            } else if ( type == TYPE_TROPHY ) {
+                for ( int i=0;i<ChestScript.Trophies.Count; i++ ) {
+                    if ( ChestScript.Trophies[i] == itemName ) { 
+                        ChestScript.Trophies.RemoveAt(i);
                         break;
                     }
                 }

@@ -428,7 +428,7 @@ public class MarketScript : MonoBehaviour {
         {
             if (PlayerData.GoldPieces.IsGreaterThanOrEqualTo(goldCost(MarketLevel)))
             {
-                YesNoScript.GetConstructionYesNo("marketplace", "Marketplace",goldCost(MarketLevel), buildTime(MarketLevel + 1));
+                YesNoScript.GetConstructionYesNo("marketplace", "Marketplace",goldCost(MarketLevel), buildTime(MarketLevel));
                 Destroy(gameObject);
                 PopupOpen = false;
             }

@@ -176,7 +176,7 @@ public class BlacksmithScript : MonoBehaviour {
             {
                 if (PlayerData.GoldPieces.IsGreaterThanOrEqualTo(goldCost(Level)))
                 {
-                    YesNoScript.GetConstructionYesNo("blacksmith", "Blacksmith", goldCost(Level), buildTime(Level + 1));
+                    YesNoScript.GetConstructionYesNo("blacksmith", "Blacksmith", goldCost(Level), buildTime(Level));
                     PopupOpen = false;
                     return true;
                 }
