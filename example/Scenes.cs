@@ -30,6 +30,8 @@ public static class Scenes
             Make("MainGameCanvas/QuestList2/Grid");
             Make("MainGameCanvas/Town/SkyBackground/tavernImage").AddComponent<TavernScript>().TavernNumber = 1;
             Make("MainGameCanvas/Town/SkyBackground/guildHallImage").AddComponent<GuildHallScript>();
+            Make("MainGameCanvas/Town/SkyBackground/guildHallImage/bedroomPanel1");
+            Make("MainGameCanvas/Town/SkyBackground/guildHallImage/bedroomPanel2");
             Make("MainGameCanvas/Town/SkyBackground/marketplaceImage").AddComponent<MarketScript>();
             Make("MainGameCanvas/Town/SkyBackground/blacksmithImage").AddComponent<BlacksmithScript>();
             Make("MainGameCanvas/Town/SkyBackground/buildersImage").AddComponent<BuildersScript>();

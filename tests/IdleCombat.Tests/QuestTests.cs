@@ -57,14 +57,17 @@ public class QuestTests
     }
 
     [Fact]
-    public void ARemovedHeroComesHomeAndCanBeSentAgain()
+    public void ARemovedHeroComesHomeAcrossAReloadAndCanBeSentAgain()
     {
-        QuestScript quest = SendAHero();
-        HeroObject hero = quest.heroObject;
+        SendAHero();
         Game.Run("click " + Quest + " QuestScript.RemoveHero");
+        Game.Run("key Escape");
+        Game.Run("click TitleCanvas/startButton LoadOnClick.LoadScene 1");
         Game.Run("wait 120 1");
+        Game.CloseMessages();
+        QuestScript quest = Game.Find<QuestScript>(Quest);
+        HeroObject hero = GuildHallScript.bedroom1Hero;
         Assert.Equal("Location: Guildhall", hero.location);
-        Assert.Same(GuildHallScript.bedroom1Hero, hero);
 
         Game.Run("click " + Quest + " QuestScript.QuestClick");
         Assert.Contains("Button/Text: Abandon Quest", Game.Run("text QuestPopupPrefab(Clone)"));
