@@ -82,9 +82,10 @@ public static class Host
     {
         int mark = path.LastIndexOf('#'), slash = path.LastIndexOf('/');
         if (mark < 0 || mark < slash || !int.TryParse(path.Substring(mark + 1), out int n)) return GameObject.Find(path);
+        string name = path.Substring(slash + 1, mark - slash - 1);
         GameObject parent = slash < 0 ? null : GameObject.Find(path.Substring(0, slash));
         IEnumerable<GameObject> siblings = slash < 0 ? Engine.Roots() : parent == null ? new GameObject[0] : parent.transform.Cast<Transform>().Select(t => t.gameObject);
-        return siblings.Where(g => g.name == path.Substring(slash + 1, mark - slash - 1) && g.activeSelf).Skip(n - 1).FirstOrDefault();
+        return siblings.Where(g => g.name == name && g.activeSelf).Skip(n - 1).FirstOrDefault();
     }
 
     static string PathOf(Transform t)

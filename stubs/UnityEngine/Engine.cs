@@ -94,7 +94,7 @@ namespace UnityEngine
         // Every object of the scene, depth-first, roots in creation order.
         internal static IEnumerable<GameObject> Walk()
         {
-            foreach (GameObject root in all.Where(g => g.inScene && g.transform.parent == null).ToList())
+            foreach (GameObject root in Engine.Roots())
                 foreach (Transform t in root.transform.SelfAndDescendants()) yield return t.gameObject;
         }
 
