@@ -870,12 +870,7 @@ public class ItemScript : MonoBehaviour {
                     }
                 }
             } else if ( type == TYPE_TROPHY ) {
-                for ( int i=0;i<ChestScript.Trophies.Count; i++ ) {
-                    if ( ChestScript.Trophies[i] == itemName ) { 
-                        ChestScript.Trophies.RemoveAt(i);
-                        break;
-                    }
-                }
+                ChestScript.Trophies.Remove(itemName);
             }
             
             PlayerData.AddGold(new IdleNumber((int)(sellValue())));
