@@ -493,12 +493,12 @@ public class MineScript : MonoBehaviour {
             Gold.AddNumber(collect);
             c = new Color((251.0f / 255.0f), (255.0f / 255.0f), (0.0f / 255.0f));
         }
-        else if (r <= SilverChance())
+        else if (r <= GoldChance() + SilverChance())
         {
             Silver.AddNumber(collect);
             c = new Color((255.0f / 255.0f), (255.0f / 255.0f), (255.0f / 255.0f));
         }
-        else if (r <= IronChance())
+        else if (r <= GoldChance() + SilverChance() + IronChance())
         {
             Iron.AddNumber(collect);
             c = new Color((175.0f / 255.0f), (175.0f / 255.0f), (175.0f / 255.0f));

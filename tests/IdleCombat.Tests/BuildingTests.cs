@@ -161,6 +161,19 @@ public class BuildingTests
     }
 
     [Fact]
+    public void AHighLevelMineStillDigsSilverBesideGold()
+    {
+        NewGameWithAHero();
+        MineScript.Level = 13;
+        MineScript.SetBuilding();
+        Assign("mineImage", "MineScript");
+        PlayerData.Rand = new System.Random(1);
+        Game.Run("wait 600 10");
+        Assert.True(MineScript.Silver.toDouble() > 0);
+        Assert.True(MineScript.Gold.toDouble() > 0);
+    }
+
+    [Fact]
     public void TheMineWantsEnoughMetalsAndSendsItsHeroHomeForAnUpgrade()
     {
         HeroObject hero = NewGameWithAHero();
