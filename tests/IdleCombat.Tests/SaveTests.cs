@@ -146,6 +146,22 @@ public class SaveTests
     }
 
     [Fact]
+    public void AWatchedAdDoublesTheIdleEarningsOnceAndClosesThePopup()
+    {
+        HeroQuestingWhileAway();
+        double idleGold = PlayerData.idleGold.toDouble();
+        double gold = PlayerData.GoldPieces.toDouble();
+        PlayerData.Gems = new IdleNumber(4);
+        Game.Run("click IdlePrefab(Clone) GemScript.ClickObjectButton IdleAd");
+        Game.Run("click IdlePrefab(Clone) GemScript.ClickAd");
+
+        Assert.Equal(gold + 2 * idleGold, PlayerData.GoldPieces.toDouble());
+        Assert.Equal(0d, PlayerData.idleGold.toDouble() + PlayerData.idlePrestige.toDouble());
+        Assert.False(PlayerData.IdlePopupOpen);
+        Assert.Null(GameObject.Find("IdlePrefab(Clone)"));
+    }
+
+    [Fact]
     public void ComingBackAfterAMinuteAwayReloadsTheGame()
     {
         Game.New();

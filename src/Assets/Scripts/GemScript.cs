@@ -182,6 +182,13 @@ public class GemScript : MonoBehaviour {
                     PlayerData.AddPrestige(PlayerData.idlePrestige);
 
                     MessageScript.ShowOKMessage("Thank you!\n2x Idle Resources!\nTotal: +" + PlayerData.idleGold.GetMultipliedBy(2).StringVersionC() + " GP, +" + PlayerData.idlePrestige.GetMultipliedBy(2).StringVersionC() + " Prestige", -1);
+
+                    //Clear funds
+                    PlayerData.idleGold = new IdleNumber(0);
+                    PlayerData.idlePrestige = new IdleNumber(0);
+
+                    //Close popup
+                    PlayerData.IdlePopupOpen = false;
                 }
 
                 // Reduce upgrade time by 30 minutes
