@@ -96,6 +96,36 @@ public class ItemTests
     }
 
     [Fact]
+    public void FireWaterSkipsThirtySecondsOfAFightOnceHoweverManyHeroesTheGuildHas()
+    {
+        NewGameWithAHero();
+        PlayerData.GoldPieces = new IdleNumber(100000);
+        Game.Hire(2);
+        Game.CloseMessages();
+        Game.AcceptQuest(1);
+        Game.Run("click QuestList/Grid/QuestPrefab(Clone) QuestScript.emptyQuestButtonClick");
+        Game.Run("click HeroSelectorPrefab(Clone) HeroSelectorScript.Click");
+        Game.CloseMessages();
+        QuestScript quest = Game.Find<QuestScript>("QuestList/Grid/QuestPrefab(Clone)");
+        while (quest.currentSegment.dpsMax.toDouble() < 1) Game.Run("wait 1");
+        quest.currentSegment.modifiedTimeToComplete = 200; // a long fight
+        ChestScript.ConsumableItems.Add("Fire Water");
+        ChestScript.ConsumableItems.Add("Fire Water");
+
+        float before = quest.timeSinceSegmentChange;
+        quickItemScript.quickItemName = "Fire Water";
+        Game.Run("click quickItemButton quickItemScript.clickButton");
+        Assert.InRange(quest.timeSinceSegmentChange - before, 30f, 31f);
+
+        before = quest.timeSinceSegmentChange;
+        Game.Run("click MainGameCanvas/Chest ChestScript.ChestClick");
+        Game.Run("click InventoryPrefab(Clone)/ConsumablesPanel/Grid/ItemPrefab(Clone)#3 ItemScript.ClickItem");
+        Game.Run("click ItemPopupPrefab(Clone) ItemScript.UseItem");
+        Assert.InRange(quest.timeSinceSegmentChange - before, 30f, 31f);
+        Assert.Equal(0, ChestScript.consumableItemQuantity("Fire Water"));
+    }
+
+    [Fact]
     public void TrophiesCannotBeUsedAndEquipmentSellsForAQuarter()
     {
         NewGameWithAHero();

@@ -521,20 +521,18 @@ public class ItemScript : MonoBehaviour {
                     hero.HealHero(new IdleNumber(200));
             }
         } else if ( iName == "Fire Water" ) {
-            foreach ( HeroObject hero in GuildHallScript.HeroList() ) {
-                for ( int i=0;i<GuildHallScript.HeroList().Count;i++ ) {
-                    if ( GuildHallScript.HeroList()[i].IsAlive() 
-                      && GuildHallScript.HeroList()[i].location.Contains("Quest")
-                      && GuildHallScript.HeroList()[i].currentQuest != null ) {
-                        QuestScript quest = GuildHallScript.HeroList()[i].currentQuest.transform.GetComponent<QuestScript>();
-                        if ( quest.travelRemoved || quest.qSegmentIndex > 0 ) {
-                            if ( quest.currentSegment.dpsMax.IsGreaterThanOrEqualTo(1) 
-                              && ! quest.bossFireWaterUsed ) {
+            for ( int i=0;i<GuildHallScript.HeroList().Count;i++ ) {
+                if ( GuildHallScript.HeroList()[i].IsAlive() 
+                  && GuildHallScript.HeroList()[i].location.Contains("Quest")
+                  && GuildHallScript.HeroList()[i].currentQuest != null ) {
+                    QuestScript quest = GuildHallScript.HeroList()[i].currentQuest.transform.GetComponent<QuestScript>();
+                    if ( quest.travelRemoved || quest.qSegmentIndex > 0 ) {
+                        if ( quest.currentSegment.dpsMax.IsGreaterThanOrEqualTo(1) 
+                          && ! quest.bossFireWaterUsed ) {
 
-                                quest.AddTime(Mathf.Min(30,quest.currentSegment.modifiedTimeToComplete - quest.timeSinceSegmentChange),true);
-                                if ( quest.bossLevel > 0 || quest.arenaQuest )
-                                    quest.bossFireWaterUsed = true;
-                            }
+                            quest.AddTime(Mathf.Min(30,quest.currentSegment.modifiedTimeToComplete - quest.timeSinceSegmentChange),true);
+                            if ( quest.bossLevel > 0 || quest.arenaQuest )
+                                quest.bossFireWaterUsed = true;
                         }
                     }
                 }
@@ -671,20 +669,18 @@ public class ItemScript : MonoBehaviour {
                         hero.HealHero(new IdleNumber(200));
                 }
             } else if ( itemName == "Fire Water" ) {
-                foreach ( HeroObject hero in GuildHallScript.HeroList() ) {
-                    for ( int i=0;i<GuildHallScript.HeroList().Count;i++ ) {
-                        if ( GuildHallScript.HeroList()[i].IsAlive() 
-                          && GuildHallScript.HeroList()[i].location.Contains("Quest")
-                          && GuildHallScript.HeroList()[i].currentQuest != null ) {
-                            QuestScript quest = GuildHallScript.HeroList()[i].currentQuest.transform.GetComponent<QuestScript>();
-                            if ( quest.travelRemoved || quest.qSegmentIndex > 0 ) {
-                                if ( quest.currentSegment.dpsMax.IsGreaterThanOrEqualTo(1) 
-                                  && ! quest.bossFireWaterUsed ) {
+                for ( int i=0;i<GuildHallScript.HeroList().Count;i++ ) {
+                    if ( GuildHallScript.HeroList()[i].IsAlive() 
+                      && GuildHallScript.HeroList()[i].location.Contains("Quest")
+                      && GuildHallScript.HeroList()[i].currentQuest != null ) {
+                        QuestScript quest = GuildHallScript.HeroList()[i].currentQuest.transform.GetComponent<QuestScript>();
+                        if ( quest.travelRemoved || quest.qSegmentIndex > 0 ) {
+                            if ( quest.currentSegment.dpsMax.IsGreaterThanOrEqualTo(1) 
+                              && ! quest.bossFireWaterUsed ) {
 
-                                    quest.AddTime(Mathf.Min(30,quest.currentSegment.modifiedTimeToComplete - quest.timeSinceSegmentChange),true);
-                                    if ( quest.bossLevel > 0 || quest.arenaQuest )
-                                        quest.bossFireWaterUsed = true;
-                                }
+                                quest.AddTime(Mathf.Min(30,quest.currentSegment.modifiedTimeToComplete - quest.timeSinceSegmentChange),true);
+                                if ( quest.bossLevel > 0 || quest.arenaQuest )
+                                    quest.bossFireWaterUsed = true;
                             }
                         }
                     }
