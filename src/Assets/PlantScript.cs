@@ -8,6 +8,7 @@ public class PlantScript : MonoBehaviour
 	public static int TYPE_3 = 3;
 	public static int TYPE_4 = 4;
 	public int plantType = TYPE_1;
+	private bool collected = false;
 
 	// Use this for initialization
 	void Start()
@@ -42,6 +43,11 @@ public class PlantScript : MonoBehaviour
 
 	public void Click()
 	{
+		if (collected)
+		{
+			return;
+		}
+		collected = true;
 		SoundEffects.PlayGetItem();
 		ApothecaryScript.CollectPlant(plantType);
 		GetComponent<Animator>().SetTrigger("GetPlant");

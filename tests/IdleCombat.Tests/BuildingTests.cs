@@ -40,6 +40,7 @@ public class BuildingTests
 
         Game.Run("wait 24");
         Game.Run("click plantPanel/PlantPrefab(Clone) PlantScript.Click");
+        Game.Run("click plantPanel/PlantPrefab(Clone) PlantScript.Click");
         Assert.Equal(1, ApothecaryScript.numPlant1 + ApothecaryScript.numPlant2 + ApothecaryScript.numPlant3 + ApothecaryScript.numPlant4);
 
         ApothecaryScript.numPlant2 += 3;
