@@ -241,14 +241,14 @@ public class SkillScript : MonoBehaviour
 
                     if (skillOwner.heroLevel.IsGreaterThanOrEqualTo(20))
                     {
-                        PlayerData.AddBoost(1f, 45f);
+                        PlayerData.AddBoost(45f, 1f);
                     }
 
                     StartSkillGame(skillID);
                 }
                 else
                 {
-                    int bstAmt = (int)(0.1f + Math.Pow(skillOwner.Intelligence().toDouble(), 0.1) / 4);
+                    float bstAmt = (float)(0.1f + Math.Pow(skillOwner.Intelligence().toDouble(), 0.1) / 4);
                     if (skillOwner.heroLevel.IsGreaterThanOrEqualTo(20))
                     {
                         bstAmt = bstAmt * 2;

@@ -66,4 +66,28 @@ public class SkillTests
         Assert.Equal(1, fighter.SelfBoostMultiplier());
         Assert.True(fighter.skill.skillReady);
     }
+
+    [Fact]
+    public void TheBoostSkillSpeedsTheQuestsForFortyFiveSeconds()
+    {
+        HireTwo();
+        HeroObject fighter = GuildHallScript.bedroom1Hero, rogue = GuildHallScript.bedroom2Hero;
+        fighter.skill.SetSkill(SkillScript.SKILL_BOOST, fighter);
+        rogue.skill.SetSkill(SkillScript.SKILL_BOOST, rogue);
+
+        OptionsScript.SkillGameDisabled = true;
+        Game.Run("click SkillPanel/Panel/SkillButtonPrefab(Clone) SkillScript.ClickSkillButton");
+        Game.Run("wait 2");
+        Assert.True(PlayerData.QuestBoostAmount > 1);
+        Game.Run("wait 45");
+        Assert.Equal(1f, PlayerData.QuestBoostAmount);
+
+        // With the skill game on, a hero of level 20 adds one more for the 45 seconds, before any tap.
+        OptionsScript.SkillGameDisabled = false;
+        rogue.heroLevel = new IdleNumber(20);
+        Game.Run("click SkillPanel/Panel/SkillButtonPrefab(Clone)#2 SkillScript.ClickSkillButton");
+        Assert.True(SkillScript.skillGameActive);
+        Game.Run("wait 2");
+        Assert.Equal(2f, PlayerData.QuestBoostAmount);
+    }
 }
