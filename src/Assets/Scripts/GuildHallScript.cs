@@ -261,7 +261,7 @@ public class GuildHallScript : MonoBehaviour {
 			setRoomCount();
 			return true;
 		}
-		else if (bedroom9Hero==null){
+		else if (bedroom9Hero==null&&T2GH1Built){
 			hero.bedroomPanel=GameObject.Find("town2Guildhall1").transform.Find("bedroomPanel").gameObject;
 			hero.transform.SetParent(hero.bedroomPanel.transform,false);
 			hero.setLocation("Guildhall 9");
@@ -274,7 +274,7 @@ public class GuildHallScript : MonoBehaviour {
 			setRoomCount();
 			return true;
 		}
-		else if (bedroom10Hero==null){
+		else if (bedroom10Hero==null&&T2GH2Built){
 			hero.bedroomPanel=GameObject.Find("town2Guildhall2").transform.Find("bedroomPanel").gameObject;
 			hero.transform.SetParent(hero.bedroomPanel.transform,false);
 			hero.setLocation("Guildhall 10");
