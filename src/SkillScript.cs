@@ -48,25 +48,25 @@ public class SkillScript : MonoBehaviour
         switch (id)
         {
             case SKILL_RAGE:
-                return Resources.Load<Sprite>("Skills\\RageSkill");
+                return Resources.Load<Sprite>("Skills/RageSkill");
             case SKILL_REGEN:
-                return Resources.Load<Sprite>("Skills\\RegenSkill");
+                return Resources.Load<Sprite>("Skills/RegenSkill");
             case SKILL_SHIELDS:
-                return Resources.Load<Sprite>("Skills\\ShieldSkill");
+                return Resources.Load<Sprite>("Skills/ShieldSkill");
             case SKILL_TREASURE:
-                return Resources.Load<Sprite>("Skills\\TreasureSkill");
+                return Resources.Load<Sprite>("Skills/TreasureSkill");
             case SKILL_BOOST:
-                return Resources.Load<Sprite>("Skills\\LightningSkill");
+                return Resources.Load<Sprite>("Skills/LightningSkill");
             case SKILL_CAT:
-                return Resources.Load<Sprite>("Skills\\CatSkill");
+                return Resources.Load<Sprite>("Skills/CatSkill");
             case SKILL_SMOKE:
-                return Resources.Load<Sprite>("Skills\\SmokeSkill");
+                return Resources.Load<Sprite>("Skills/SmokeSkill");
             case SKILL_DRAIN:
-                return Resources.Load<Sprite>("Skills\\DrainSkill");
+                return Resources.Load<Sprite>("Skills/DrainSkill");
             case SKILL_PACK:
-                return Resources.Load<Sprite>("Skills\\PackSkill");
+                return Resources.Load<Sprite>("Skills/PackSkill");
             default:
-                return Resources.Load<Sprite>("Skills\\ShieldSkill");
+                return Resources.Load<Sprite>("Skills/ShieldSkill");
         }
     }
 

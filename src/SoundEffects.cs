@@ -9,16 +9,16 @@ public class SoundEffects : MonoBehaviour
     void Start()
 	{
         audio = transform.gameObject.GetComponent<AudioSource>();
-        openThing = Resources.Load<AudioClip>("SoundEffects\\Click");
-        levelUp = Resources.Load<AudioClip>("SoundEffects\\LevelUp");
-        notification = Resources.Load<AudioClip>("SoundEffects\\Notification");
-        getItem = Resources.Load<AudioClip>("SoundEffects\\GetItem");
-        newTreasure = Resources.Load<AudioClip>("SoundEffects\\NewTreasure");
-        buzz = Resources.Load<AudioClip>("SoundEffects\\Buzz");
-        chime = Resources.Load<AudioClip>("SoundEffects\\Chime");
-        saw = Resources.Load<AudioClip>("SoundEffects\\Saw");
-        jingle = Resources.Load<AudioClip>("SoundEffects\\Jingle");
-        click2 = Resources.Load<AudioClip>("SoundEffects\\Click2");
+        openThing = Resources.Load<AudioClip>("SoundEffects/Click");
+        levelUp = Resources.Load<AudioClip>("SoundEffects/LevelUp");
+        notification = Resources.Load<AudioClip>("SoundEffects/Notification");
+        getItem = Resources.Load<AudioClip>("SoundEffects/GetItem");
+        newTreasure = Resources.Load<AudioClip>("SoundEffects/NewTreasure");
+        buzz = Resources.Load<AudioClip>("SoundEffects/Buzz");
+        chime = Resources.Load<AudioClip>("SoundEffects/Chime");
+        saw = Resources.Load<AudioClip>("SoundEffects/Saw");
+        jingle = Resources.Load<AudioClip>("SoundEffects/Jingle");
+        click2 = Resources.Load<AudioClip>("SoundEffects/Click2");
     }
 
 	void Update()

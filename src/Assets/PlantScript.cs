@@ -34,11 +34,11 @@ public class PlantScript : MonoBehaviour
 
 	public Sprite image()
 	{
-		return Resources.Load<Sprite>("Sprites\\plant" + plantType);
+		return Resources.Load<Sprite>("Sprites/plant" + plantType);
 	}
 	public static Sprite plantimage(int type)
 	{
-		return Resources.Load<Sprite>("Sprites\\plant" + type);
+		return Resources.Load<Sprite>("Sprites/plant" + type);
 	}
 
 	public void Click()

@@ -128,25 +128,25 @@ public class ArenaScript : MonoBehaviour {
     public static Sprite enemyImage(int rnk) {
         switch (rnk % 10) {
             case 1:
-                return Resources.Load<Sprite>("HeroImages\\ChunkPortrait");
+                return Resources.Load<Sprite>("HeroImages/ChunkPortrait");
             case 2:
-                return Resources.Load<Sprite>("HeroImages\\MagePortrait");
+                return Resources.Load<Sprite>("HeroImages/MagePortrait");
             case 3:
-                return Resources.Load<Sprite>("HeroImages\\KittiaraPortrait");
+                return Resources.Load<Sprite>("HeroImages/KittiaraPortrait");
             case 4:
-                return Resources.Load<Sprite>("HeroImages\\DwarfPortrait");
+                return Resources.Load<Sprite>("HeroImages/DwarfPortrait");
             case 5:
-                return Resources.Load<Sprite>("HeroImages\\FemaleElfPortrat");
+                return Resources.Load<Sprite>("HeroImages/FemaleElfPortrat");
             case 6:
-                return Resources.Load<Sprite>("HeroImages\\FemaleRoguePortrait");
+                return Resources.Load<Sprite>("HeroImages/FemaleRoguePortrait");
             case 7:
-                return Resources.Load<Sprite>("HeroImages\\KnightPortrait");
+                return Resources.Load<Sprite>("HeroImages/KnightPortrait");
             case 8:
-                return Resources.Load<Sprite>("BossQuestImages\\BossBandit");
+                return Resources.Load<Sprite>("BossQuestImages/BossBandit");
             case 9:
-                return Resources.Load<Sprite>("BossQuestImages\\LichBoss");
+                return Resources.Load<Sprite>("BossQuestImages/LichBoss");
         }
-        return Resources.Load<Sprite>("BossQuestImages\\DemonBoss");
+        return Resources.Load<Sprite>("BossQuestImages/DemonBoss");
     }
 
     public static GameObject BuildQuest(int rnk) {

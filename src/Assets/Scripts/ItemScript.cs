@@ -370,109 +370,109 @@ public class ItemScript : MonoBehaviour {
     
     public static Sprite Sprite(string itemName) {
         if ( itemName == "Hermes' Wings" )
-            return Resources.Load<Sprite>("Items\\Wings");
+            return Resources.Load<Sprite>("Items/Wings");
         else if ( itemName == "Pep Potion" )
-            return Resources.Load<Sprite>("Items\\ItemPepPotion");
+            return Resources.Load<Sprite>("Items/ItemPepPotion");
         else if ( itemName == "Medium Pep Potion" )
-            return Resources.Load<Sprite>("Items\\ItemPepPotionMedium");
+            return Resources.Load<Sprite>("Items/ItemPepPotionMedium");
         else if ( itemName == "Large Pep Potion" )
-            return Resources.Load<Sprite>("Items\\ItemPepPotionLarge");
+            return Resources.Load<Sprite>("Items/ItemPepPotionLarge");
         else if ( itemName == "Health Potion" )
-            return Resources.Load<Sprite>("Items\\ItemHealthPotion");
+            return Resources.Load<Sprite>("Items/ItemHealthPotion");
         else if ( itemName == "Medium Health Potion" )
-            return Resources.Load<Sprite>("Items\\ItemHealthPotionMedium");
+            return Resources.Load<Sprite>("Items/ItemHealthPotionMedium");
         else if ( itemName == "Large Health Potion" )
-            return Resources.Load<Sprite>("Items\\ItemHealthPotionLarge");
+            return Resources.Load<Sprite>("Items/ItemHealthPotionLarge");
         else if ( itemName == "Fire Water" )
-            return Resources.Load<Sprite>("Items\\FirePotion");
+            return Resources.Load<Sprite>("Items/FirePotion");
         else if ( itemName == "Experience Potion" )
-            return Resources.Load<Sprite>("Items\\ItemExperiencePotion");
+            return Resources.Load<Sprite>("Items/ItemExperiencePotion");
         else if ( itemName == "Medium Experience Potion" )
-            return Resources.Load<Sprite>("Items\\ItemMediumExperiencePotion");
+            return Resources.Load<Sprite>("Items/ItemMediumExperiencePotion");
         else if ( itemName == "Large Experience Potion" )
-            return Resources.Load<Sprite>("Items\\ItemLargeExperiencePotion");
+            return Resources.Load<Sprite>("Items/ItemLargeExperiencePotion");
         else if ( itemName == "Super Experience Potion" )
-            return Resources.Load<Sprite>("Items\\ItemSuperExperiencePotion");
+            return Resources.Load<Sprite>("Items/ItemSuperExperiencePotion");
         else if ( itemName == "Skill Potion" )
-            return Resources.Load<Sprite>("Items\\ItemLargeSkillPotion");
+            return Resources.Load<Sprite>("Items/ItemLargeSkillPotion");
         else if ( itemName == "Minor Elixer" )
-            return Resources.Load<Sprite>("Items\\MinorElixer");
+            return Resources.Load<Sprite>("Items/MinorElixer");
         else if ( itemName == "Major Elixer" )
-            return Resources.Load<Sprite>("Items\\MajorElixer");
+            return Resources.Load<Sprite>("Items/MajorElixer");
         else if ( itemName == "Strength Tonic" )
-            return Resources.Load<Sprite>("Items\\StrengthPotion");
+            return Resources.Load<Sprite>("Items/StrengthPotion");
         else if ( itemName == "Speed Tonic" )
-            return Resources.Load<Sprite>("Items\\SpeedPotion");
+            return Resources.Load<Sprite>("Items/SpeedPotion");
         else if ( itemName == "Wit Tonic" )
-            return Resources.Load<Sprite>("Items\\WitPotion");
+            return Resources.Load<Sprite>("Items/WitPotion");
         else if ( itemName == "Potion of Shielding" )
-            return Resources.Load<Sprite>("Items\\ShieldPotion");
+            return Resources.Load<Sprite>("Items/ShieldPotion");
         else if ( itemName.Contains("Copper Broadsword") )
-            return Resources.Load<Sprite>("Items\\CopperSword");
+            return Resources.Load<Sprite>("Items/CopperSword");
         else if ( itemName.Contains("Leather Armour") )
-            return Resources.Load<Sprite>("Items\\LeatherArmour");
+            return Resources.Load<Sprite>("Items/LeatherArmour");
         else if ( itemName.Contains("Iron Sword and Shield") )
-            return Resources.Load<Sprite>("Items\\SwordAndShield");
+            return Resources.Load<Sprite>("Items/SwordAndShield");
         else if ( itemName.Contains("Simple Wand") )
-            return Resources.Load<Sprite>("Items\\Wand");
+            return Resources.Load<Sprite>("Items/Wand");
         else if ( itemName.Contains("Small Staff") )
-            return Resources.Load<Sprite>("Items\\SmallStaff");
+            return Resources.Load<Sprite>("Items/SmallStaff");
         else if ( itemName.Contains("Sage's Staff") )
-            return Resources.Load<Sprite>("Items\\SageStaff");
+            return Resources.Load<Sprite>("Items/SageStaff");
         else if ( itemName.Contains("Recharge Staff") )
-            return Resources.Load<Sprite>("Items\\RechargeStaff");
+            return Resources.Load<Sprite>("Items/RechargeStaff");
         else if ( itemName.Contains("Mage's Cloak") )
-            return Resources.Load<Sprite>("Items\\MageCloak");
+            return Resources.Load<Sprite>("Items/MageCloak");
         else if ( itemName.Contains("Quicksilver Cloak") )
-            return Resources.Load<Sprite>("Items\\QuicksilverCloak");
+            return Resources.Load<Sprite>("Items/QuicksilverCloak");
         else if ( itemName.Contains("Cloak of Regeneration") )
-            return Resources.Load<Sprite>("Items\\RegenCloak");
+            return Resources.Load<Sprite>("Items/RegenCloak");
         else if ( itemName.Contains("Iron Longsword") )
-            return Resources.Load<Sprite>("Items\\LongSword");
+            return Resources.Load<Sprite>("Items/LongSword");
         else if ( itemName.Contains("Hand Axe") )
-            return Resources.Load<Sprite>("Items\\HandAxe");
+            return Resources.Load<Sprite>("Items/HandAxe");
         else if ( itemName.Contains("Warhammer") )
-            return Resources.Load<Sprite>("Items\\Warhammer");
+            return Resources.Load<Sprite>("Items/Warhammer");
         else if ( itemName.Contains("Dagger") )
-            return Resources.Load<Sprite>("Items\\Dagger");
+            return Resources.Load<Sprite>("Items/Dagger");
         else if ( itemName.Contains("Cloth Tunic") )
-            return Resources.Load<Sprite>("Items\\ClothTunic");
+            return Resources.Load<Sprite>("Items/ClothTunic");
         else if ( itemName.Contains("Chainmail Armour") )
-            return Resources.Load<Sprite>("Items\\Chainmail");
+            return Resources.Load<Sprite>("Items/Chainmail");
         else if ( itemName.Contains("Ancient Chainmail") )
-            return Resources.Load<Sprite>("Items\\Chainmail2");
+            return Resources.Load<Sprite>("Items/Chainmail2");
         else if ( itemName.Contains("Dwarven Battle Axe") )
-            return Resources.Load<Sprite>("Items\\BlueBattleAxe");
+            return Resources.Load<Sprite>("Items/BlueBattleAxe");
         else if ( itemName.Contains("Stiletto") )
-            return Resources.Load<Sprite>("Items\\Stiletto");
+            return Resources.Load<Sprite>("Items/Stiletto");
         else if ( itemName.Contains("Katana") )
-            return Resources.Load<Sprite>("Items\\Katana");
+            return Resources.Load<Sprite>("Items/Katana");
         else if ( itemName.Contains("Gold Charm") )
-            return Resources.Load<Sprite>("Items\\GoldCharm");
+            return Resources.Load<Sprite>("Items/GoldCharm");
         else if ( itemName.Contains("Boost Charm") )
-            return Resources.Load<Sprite>("Items\\BoostCharm");
+            return Resources.Load<Sprite>("Items/BoostCharm");
         else if ( itemName.Contains("Gold Trophy") )
-            return Resources.Load<Sprite>("Items\\GoldTrophy");
+            return Resources.Load<Sprite>("Items/GoldTrophy");
         else if ( itemName.Contains("Golden Artifact") )
-            return Resources.Load<Sprite>("Items\\GoldenArtifact");
+            return Resources.Load<Sprite>("Items/GoldenArtifact");
         else if ( itemName.Contains("Crown") )
-            return Resources.Load<Sprite>("Items\\Crown");
+            return Resources.Load<Sprite>("Items/Crown");
         else if ( itemName.Contains("Quicksilver Charm") )
-            return Resources.Load<Sprite>("Items\\QuicksilverCharm");
+            return Resources.Load<Sprite>("Items/QuicksilverCharm");
         else if ( itemName.Contains("Wisdom Charm") )
-            return Resources.Load<Sprite>("Items\\WisdomCharm");
+            return Resources.Load<Sprite>("Items/WisdomCharm");
         else if ( itemName.Contains("Brute Charm") )
-            return Resources.Load<Sprite>("Items\\BruteCharm");
+            return Resources.Load<Sprite>("Items/BruteCharm");
         else if ( itemName.Contains("Prestige Charm") )
-            return Resources.Load<Sprite>("Items\\PrestigeCharm");
+            return Resources.Load<Sprite>("Items/PrestigeCharm");
         else if ( itemName.Contains("Time Charm") )
-            return Resources.Load<Sprite>("Items\\TimeCharm");
+            return Resources.Load<Sprite>("Items/TimeCharm");
         else if ( itemName.Contains("Tap Charm") )
-            return Resources.Load<Sprite>("Items\\TapCharm");
+            return Resources.Load<Sprite>("Items/TapCharm");
 
         
         MessageScript.ShowMessage("Hmm - Image Not Found.", 2.0f);
-        return Resources.Load<Sprite>("Items\\ItemHealthPotion");
+        return Resources.Load<Sprite>("Items/ItemHealthPotion");
     }
     
     public static void UseQuickItem(string iName) {

@@ -1021,7 +1021,7 @@ public class PlayerData : MonoBehaviour {
                     hero.timeTravelledHome = Math.Max(0f, localSaveData.heroTimesTravelledHome[i] + secondsSinceLastSave);
                     hero.timeToTravel = localSaveData.heroTimeToTravel[i];
 
-                    hero.heroImage = Resources.Load<Sprite>("HeroImages\\" + hero.SpriteName);
+                    hero.heroImage = Resources.Load<Sprite>("HeroImages/" + hero.SpriteName);
 
                     heroPrefab.gameObject.transform.GetComponent<Image>().sprite = hero.heroImage;
                     heroPrefab.transform.Find("textHeroLevel").transform.GetComponent<Text>().text = hero.heroLevel.StringVersionA();

@@ -67,7 +67,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
         {
             if (boostSprite == null)
             {
-                boostSprite = Resources.Load<Sprite>("Skills\\LightningSkill");
+                boostSprite = Resources.Load<Sprite>("Skills/LightningSkill");
             }
             this.gameObject.transform.GetComponent<Image>().sprite = boostSprite;
         }
@@ -75,7 +75,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
         {
             if (rageSprite == null)
             {
-                rageSprite = Resources.Load<Sprite>("Skills\\RageSkill");
+                rageSprite = Resources.Load<Sprite>("Skills/RageSkill");
             }
             this.gameObject.transform.GetComponent<Image>().sprite = rageSprite;
         }
@@ -83,7 +83,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
         {
             if (regenSprite == null)
             {
-                regenSprite = Resources.Load<Sprite>("Skills\\RegenSkill");
+                regenSprite = Resources.Load<Sprite>("Skills/RegenSkill");
             }
             this.gameObject.transform.GetComponent<Image>().sprite = regenSprite;
         }
@@ -91,7 +91,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
         {
             if (shieldSprite == null)
             {
-                shieldSprite = Resources.Load<Sprite>("Skills\\ShieldSkill");
+                shieldSprite = Resources.Load<Sprite>("Skills/ShieldSkill");
             }
             this.gameObject.transform.GetComponent<Image>().sprite = shieldSprite;
         }
@@ -99,7 +99,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
         {
             if (treasureSprite == null)
             {
-                treasureSprite = Resources.Load<Sprite>("Skills\\TreasureSkill");
+                treasureSprite = Resources.Load<Sprite>("Skills/TreasureSkill");
             }
             this.gameObject.transform.GetComponent<Image>().sprite = treasureSprite;
         }
@@ -107,7 +107,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
         {
             if (catSprite == null)
             {
-                catSprite = Resources.Load<Sprite>("Skills\\CatSkill");
+                catSprite = Resources.Load<Sprite>("Skills/CatSkill");
             }
             this.gameObject.transform.GetComponent<Image>().sprite = catSprite;
         }
@@ -115,7 +115,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
         {
             if (packSprite == null)
             {
-                packSprite = Resources.Load<Sprite>("Skills\\PackSkill");
+                packSprite = Resources.Load<Sprite>("Skills/PackSkill");
             }
             this.gameObject.transform.GetComponent<Image>().sprite = packSprite;
         }
@@ -123,7 +123,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
         {
             if (smokeSprite == null)
             {
-                smokeSprite = Resources.Load<Sprite>("Skills\\SmokeSkill");
+                smokeSprite = Resources.Load<Sprite>("Skills/SmokeSkill");
             }
             this.gameObject.transform.GetComponent<Image>().sprite = smokeSprite;
         }

@@ -245,7 +245,7 @@ public class TempleScript : MonoBehaviour {
 
 	public static void CollectResource(bool tapping) {
 		if (pietySprite == null) {
-			pietySprite = Resources.Load<Sprite>("Sprites\\Piety");
+			pietySprite = Resources.Load<Sprite>("Sprites/Piety");
 		}
 		double ran = PlayerData.Rand.NextDouble();
 		int crystals = (int)CollectAmount(tapping);

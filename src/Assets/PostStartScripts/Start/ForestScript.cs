@@ -374,7 +374,7 @@ public class ForestScript : MonoBehaviour
 
         if (foodSprite == null)
         {
-            foodSprite = Resources.Load<Sprite>("Sprites\\Food");
+            foodSprite = Resources.Load<Sprite>("Sprites/Food");
         }
         anim.transform.Find("IngotImage").transform.GetComponent<Image>().sprite = foodSprite;
         Destroy(anim, 1.5f);

@@ -319,7 +319,7 @@ public class TavernScript : MonoBehaviour {
 				ho.quote = "\"I have little need for gold.  I need only to slay the enemies of the realm.\"";
 			}
 
-			ho.heroImage = Resources.Load<Sprite> ("HeroImages\\KnightPortrait");
+			ho.heroImage = Resources.Load<Sprite> ("HeroImages/KnightPortrait");
 			ho.SpriteName = "KnightPortrait";
 		} else if (r == 1) {
 			ho.Name = string.Empty;
@@ -412,7 +412,7 @@ public class TavernScript : MonoBehaviour {
 			} else if (rankQuote == 2) {
 				ho.quote = "\"Coin for an axe - that is my family's way.\"";
 			}
-			ho.heroImage = Resources.Load<Sprite> ("HeroImages\\DwarfPortrait");
+			ho.heroImage = Resources.Load<Sprite> ("HeroImages/DwarfPortrait");
 			ho.SpriteName = "DwarfPortrait";
 		} else if (r == 2) {
 			ho.Name = string.Empty;
@@ -506,7 +506,7 @@ public class TavernScript : MonoBehaviour {
 				ho.quote = "\"How foul a stench the dwarves here create...\"";
 			}
 
-			ho.heroImage = Resources.Load<Sprite> ("HeroImages\\FemaleElfPortrat");
+			ho.heroImage = Resources.Load<Sprite> ("HeroImages/FemaleElfPortrat");
 			ho.SpriteName = "FemaleElfPortrat";
 		} else if (r == 3) {
 			ho.Name = string.Empty;
@@ -600,7 +600,7 @@ public class TavernScript : MonoBehaviour {
 				ho.quote = "\"Must we venture out during the day?  The night does loosen the coinpurse so...\"";
 			}
 
-			ho.heroImage = Resources.Load<Sprite> ("HeroImages\\FemaleRoguePortrait");
+			ho.heroImage = Resources.Load<Sprite> ("HeroImages/FemaleRoguePortrait");
 			ho.SpriteName = "FemaleRoguePortrait";
 		} else if (r == 4) {
 			ho.Name = string.Empty;
@@ -660,7 +660,7 @@ public class TavernScript : MonoBehaviour {
 			} else if (rankQuote == 2) {
 				ho.quote = "\"I am old, but there is great power in these bones.\"";
 			}
-			ho.heroImage = Resources.Load<Sprite> ("HeroImages\\MagePortrait");
+			ho.heroImage = Resources.Load<Sprite> ("HeroImages/MagePortrait");
 			ho.SpriteName = "MagePortrait";
 
 		} else if (r == 100) {
@@ -754,7 +754,7 @@ public class TavernScript : MonoBehaviour {
 			} else if (rankQuote == 2) {
 				ho.quote = "\"That which is benevolent is invincible.\"";
 			}
-			ho.heroImage = Resources.Load<Sprite> ("HeroImages\\MonkHero");
+			ho.heroImage = Resources.Load<Sprite> ("HeroImages/MonkHero");
 			ho.SpriteName = "MonkHero";
 
 		} else if (r == 5) {
@@ -777,7 +777,7 @@ public class TavernScript : MonoBehaviour {
 
 
 			ho.quote = "\"Grrr...\"";
-			ho.heroImage = Resources.Load<Sprite> ("HeroImages\\WerewolfPortrait");
+			ho.heroImage = Resources.Load<Sprite> ("HeroImages/WerewolfPortrait");
 			ho.SpriteName = "WerewolfPortrait";
 
 		} else if (r == 6) {
@@ -800,7 +800,7 @@ public class TavernScript : MonoBehaviour {
 
 
 			ho.quote = "\"I slay mine enemies...  and then I eat them.\"";
-			ho.heroImage = Resources.Load<Sprite> ("HeroImages\\ChunkPortrait");
+			ho.heroImage = Resources.Load<Sprite> ("HeroImages/ChunkPortrait");
 			ho.SpriteName = "ChunkPortrait";
 
 		} else if (r == 7) {
@@ -822,7 +822,7 @@ public class TavernScript : MonoBehaviour {
 			ho.HireGemCost = 50;
 
 			ho.quote = "\"*prrrrr*  I'm sleepy...\"";
-			ho.heroImage = Resources.Load<Sprite> ("HeroImages\\KittiaraPortrait");
+			ho.heroImage = Resources.Load<Sprite> ("HeroImages/KittiaraPortrait");
 			ho.SpriteName = "KittiaraPortrait";
 		} else if (r == 8) {
 			ho.Name = "Hattori Hanzo";
@@ -843,7 +843,7 @@ public class TavernScript : MonoBehaviour {
 			ho.HireGemCost = 75;
 
 			ho.quote = "\"I come to slay evil, so that I may return to a peaceful Iga.\"";
-			ho.heroImage = Resources.Load<Sprite> ("HeroImages\\Hanzo");
+			ho.heroImage = Resources.Load<Sprite> ("HeroImages/Hanzo");
 			ho.SpriteName = "Hanzo";
 		} else if (r == 9) {
 			ho.Name = "Ikarius the Renewer";
@@ -864,7 +864,7 @@ public class TavernScript : MonoBehaviour {
 			ho.HireGemCost = 100;
 
 			ho.quote = "\"Fools are those who do not use the powers of their enemies against them!\"";
-			ho.heroImage = Resources.Load<Sprite> ("HeroImages\\NecroPortrait");
+			ho.heroImage = Resources.Load<Sprite> ("HeroImages/NecroPortrait");
 			ho.SpriteName = "NecroPortrait";
 		}
 
