@@ -521,6 +521,9 @@ public class ApothecaryScript : MonoBehaviour {
 								PlayerData.ShowBigText("You are out of ingredients!");
 								lastplant11 = -1;
 								queued = false;
+								if (timerText != null) {
+									timerText.text = string.Empty;
+								}
 							}
 						}
 					}
@@ -601,6 +604,9 @@ public class ApothecaryScript : MonoBehaviour {
 								PlayerData.ShowBigText("You are out of ingredients!");
 								lastplant21 = -1;
 								queued2 = false;
+								if (timerText2 != null) {
+									timerText2.text = string.Empty;
+								}
 							}
 						}
 					}
