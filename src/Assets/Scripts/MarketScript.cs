@@ -125,6 +125,9 @@ public class MarketScript : MonoBehaviour {
         {
             Destroy(item3);
         }
+        item1Name = string.Empty;
+        item2Name = string.Empty;
+        item3Name = string.Empty;
         GameObject marketplaceImage = GameObject.Find("marketplaceImage").gameObject;
 
         if (i1 != null && i1 != string.Empty)
@@ -236,7 +239,7 @@ public class MarketScript : MonoBehaviour {
             }
             if (tier > 0)
             {
-                if (tier > 10)
+                if (tier > 9)
                 {
                     tier = 9;
                 }
