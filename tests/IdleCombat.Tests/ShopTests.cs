@@ -136,7 +136,7 @@ public class ShopTests
 
         PlayerData.GoldPieces = new IdleNumber(27500);
         Game.Run("click blacksmithImage BlacksmithScript.LevelButtonClick");
-        Assert.Contains("textMaximumUpgrade: Maximum Upgrade: +4", Game.Run("text BlacksmithUpgradePrefab(Clone)"));
+        Assert.Contains("textMaximumUpgrade: Maximum Upgrade: +5", Game.Run("text BlacksmithUpgradePrefab(Clone)"));
         Game.Run("click BlacksmithUpgradePrefab(Clone) BlacksmithUpgradeScript.ClickUpgradeButton");
         Assert.Null(GameObject.Find("BlacksmithUpgradePrefab(Clone)"));
         Game.Run("click YesNoDialog(Clone) YesNoScript.ClickYes");

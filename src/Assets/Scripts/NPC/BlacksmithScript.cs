@@ -198,7 +198,7 @@ public class BlacksmithScript : MonoBehaviour {
                 GameObject popup = (GameObject)Instantiate(Resources.Load("BlacksmithUpgradePrefab"));
                 popup.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);
 
-                popup.transform.Find("textMaximumUpgrade").transform.GetComponent<Text>().text = "Maximum Upgrade: +" + ((Level + 1) * (Level + 1));
+                popup.transform.Find("textMaximumUpgrade").transform.GetComponent<Text>().text = "Maximum Upgrade: +" + maxUpgradeLevel();
                 popup.transform.Find("textLevel").transform.GetComponent<Text>().text = "Blacksmith, Level " + Level;
                 popup.transform.Find("textGoldCost").transform.GetComponent<Text>().text = BlacksmithScript.goldCost(Level).StringVersionC();
                 popup.transform.Find("textBuildTime").transform.GetComponent<Text>().text = QuestScript.FormatTimeB(buildTime(BlacksmithScript.Level));
