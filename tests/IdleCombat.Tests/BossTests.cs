@@ -108,14 +108,14 @@ public class BossTests
     {
         HireAHero();
         PlayerData.tavern2Level = 1;
-        PlayerData.Prestige = new IdleNumber(1000);
-        string cost = TavernUpgradeScript.prestigeCost(5, 2).StringVersionC();
+        PlayerData.Prestige = new IdleNumber(80);
+        string cost = TavernUpgradeScript.prestigeCost(0, 2).StringVersionC();
         Game.Run("click tavernImage2 TavernScript.tavernLevelButtonClick 2");
         Assert.Contains("textPrestigeCost: " + cost, Game.Run("text MainGameCanvas/TavernUpgradePopupPrefab2(Clone)"));
         Assert.False(Game.Find<Button>("TavernUpgradePopupPrefab2(Clone)/acceptQuestButton").enabled);
         Game.Run("click TavernUpgradePopupPrefab2(Clone) TavernUpgradeScript.CloseClick");
 
-        PlayerData.Prestige = TavernUpgradeScript.prestigeCost(5, 2);
+        PlayerData.Prestige = TavernUpgradeScript.prestigeCost(0, 2);
         Game.Run("click tavernImage2 TavernScript.tavernLevelButtonClick 2");
         Assert.True(Game.Find<Button>("TavernUpgradePopupPrefab2(Clone)/acceptQuestButton").enabled);
         Game.Run("click TavernUpgradePopupPrefab2(Clone) TavernUpgradeScript.acceptQuestClick");

@@ -111,7 +111,7 @@ public class TavernUpgradeScript : MonoBehaviour
         retVal.MultiplyBy(new IdleNumber(div));
         retVal.MultiplyBy(div * div);
         retVal.MultiplyBy(new IdleNumber(200));
-        if (fromlevel >= 5 || tavernNumber == 2) { retVal.MultiplyBy((System.Math.Pow(10, fromlevel-4)*3)); }
+        if (fromlevel >= 5 || tavernNumber == 2) { retVal.MultiplyBy((System.Math.Pow(10, div-4)*3)); }
         return retVal;
     }
     private float buildTime(int level)
@@ -329,7 +329,7 @@ public class TavernUpgradeScript : MonoBehaviour
                 }
                 else
                 {
-                    if (!PlayerData.Prestige.IsGreaterThanOrEqualTo(prestigeCost(TavernScript.BossLevelBeaten2 + 5,2)))
+                    if (!PlayerData.Prestige.IsGreaterThanOrEqualTo(prestigeCost(TavernScript.BossLevelBeaten2,2)))
                     {
                         gameObject.transform.Find("PrestigeImage").transform.GetComponent<Image>().color = new Color(1, 1, 1, 1);
                         gameObject.transform.Find("textPrestigeDescription").transform.GetComponent<Text>().color = new Color(1, 1, 1, 1);
@@ -351,7 +351,7 @@ public class TavernUpgradeScript : MonoBehaviour
             }
 
             gameObject.transform.Find("textGoldCost").transform.GetComponent<Text>().text = "Upgrade Gold Cost: " + goldCost(PlayerData.tavern2Level, 2).StringVersionC();
-            gameObject.transform.Find("textPrestigeCost").transform.GetComponent<Text>().text = prestigeCost(TavernScript.BossLevelBeaten2 + 5,2).StringVersionC();
+            gameObject.transform.Find("textPrestigeCost").transform.GetComponent<Text>().text = prestigeCost(TavernScript.BossLevelBeaten2,2).StringVersionC();
             gameObject.transform.Find("textBuildTime").transform.GetComponent<Text>().text = "Build Time: " + QuestScript.FormatTime(buildTime(PlayerData.tavern2Level + 1 + 5));
             if (PlayerData.tavern2Level >= 5 && TavernScript.BossLevelBeaten2 >= 5)
             {
