@@ -103,6 +103,7 @@ public class quickItemScript : MonoBehaviour
         if (ChestScript.ConsumableItems.Count > quickItemIndex)
         {
             quickItemName = ChestScript.ConsumableItems[quickItemIndex];
+            itemListIndex = itemNames.IndexOf(quickItemName);
             buttonImage.sprite = ItemScript.Sprite(quickItemName);
             buttonImage.color = new Color(1, 1, 1, 1);
             buttonText.text = "x" + ChestScript.consumableItemQuantity(quickItemName);
