@@ -75,7 +75,7 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
     public bool town2Quest = false;
     float secondsSinceAutoTap = 0f;
     public static float maxSecondsPerCamp = 30;
-    public static float maxTimeToRevive = 45;
+    public float maxTimeToRevive = 45;
     private Text TextCount;
     public int QuestID;
     public string QuestName;

@@ -138,6 +138,23 @@ public class QuestTests
     }
 
     [Fact]
+    public void AKnockedOutHeroSleepsForItsOwnLevelNotTheLastSeatedHeros()
+    {
+        QuestScript quest = SendAHero();
+        Game.Hire(2);
+        GuildHallScript.bedroom2Hero.heroLevel = new IdleNumber(3);
+        Game.AcceptQuest(2);
+        Game.Run("click " + Quest + "#2 QuestScript.emptyQuestButtonClick");
+        Game.Run("click QuestHeroSelectorPrefab(Clone)/HeroList/HeroGrid/HeroSelectorPrefab(Clone) HeroSelectorScript.Click");
+        Assert.NotNull(GuildHallScript.bedroom2Hero.currentQuest);
+        quest.currentSegment.minDamageChance = 1;
+        quest.currentSegment.dpsMin = new IdleNumber(1000);
+        Game.Run("wait 1");
+        Assert.True(quest.koed);
+        Assert.True(quest.timeToRevive <= 15);
+    }
+
+    [Fact]
     public void AHeroLevelsUpFromItsLevelUpButton()
     {
         QuestScript quest = SendAHero();
