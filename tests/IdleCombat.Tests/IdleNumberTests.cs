@@ -22,6 +22,9 @@ public class IdleNumberTests
         Assert.Equal(1000d, n.toDouble());
         Assert.True(n.SubtractNumber(new IdleNumber(1000)));
         Assert.Equal(new[] { 0 }, n.threeDigitValues);
+        n.SubtractNumber(5d);
+        Assert.Equal(0, n.GetThreeDigitInt());
+        Assert.Equal("0", n.StringVersionC());
     }
 
     [Fact]
