@@ -79,5 +79,10 @@ public class ArenaTests
         Assert.Equal(5, PlayerData.Gems.toDouble());
         Game.Run("click " + Challenge + " ArenaQuestScript.ClickChallenge");
         Assert.Contains("questName: Arena: Big Chunk", Game.Run("text QuestList"));
+
+        // Its popup names it an arena battle, whatever boss level it carries.
+        Game.Find<QuestScript>(Quest).bossLevel = 0;
+        Game.Run("click " + Quest + " QuestScript.QuestClick");
+        Assert.Contains("textQuestTypeAndLevel: ~ Arena Battle ~", Game.Run("text QuestPopupPrefab(Clone)"));
     }
 }

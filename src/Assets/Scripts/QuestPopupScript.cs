@@ -112,7 +112,7 @@ public class QuestPopupScript : MonoBehaviour
         {
             gameObject.transform.Find("textQuestTypeAndLevel").transform.GetComponent<Text>().text = "~ Tier " + thisQuest.Tier + " Quest ~";
         }
-        else if (thisQuest.bossLevel >= 0)
+        else if (thisQuest.bossLevel > 0)
         {
             gameObject.transform.Find("textQuestTypeAndLevel").transform.GetComponent<Text>().text = "~ Tier " + thisQuest.questLevel + " Boss Quest ~";
         }
