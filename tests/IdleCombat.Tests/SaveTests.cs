@@ -92,6 +92,7 @@ public class SaveTests
         Game.Run("wait 5");
         Assert.Equal(200, new IdleNumber(LoadSave().goldThreeDigs).toDouble());
         PlayerData.GoldPieces = new IdleNumber(999);
+        TavernScript.tavern1Quest.qSegments = null; // a quest without a segment list does not stop the save
         Game.Run("wait 50");
         Assert.Equal(200, new IdleNumber(LoadSave().goldThreeDigs).toDouble());
         Game.Run("wait 11");

@@ -472,7 +472,7 @@ public class PlayerData : MonoBehaviour {
         }
 
         foreach (QuestScript quest in quests) {
-            if (quest != null) {
+            if (quest != null && quest.qSegments != null) {
                 localSaveData.arenaQuest.Add(quest.arenaQuest);
                 localSaveData.town2Quest.Add(quest.town2Quest);
                 localSaveData.questIDs.Add(quest.QuestID);
