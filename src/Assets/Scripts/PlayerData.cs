@@ -697,8 +697,11 @@ public class PlayerData : MonoBehaviour {
 
                 BinaryFormatter bf = new BinaryFormatter();
                 FileStream file = File.Open(dataPath + saveName, FileMode.Open);
-                localSaveData = (IAGSaveData)bf.Deserialize(file);
-                file.Close();
+                try {
+                    localSaveData = (IAGSaveData)bf.Deserialize(file);
+                } finally {
+                    file.Close();
+                }
 
                 float secondsSinceLastSave;
 
@@ -1890,11 +1893,11 @@ public class PlayerData : MonoBehaviour {
 
         } catch (Exception e) {
             Debug.Log(e.ToString());
-            if (tryNumber < 20) {
+            if (tryNumber < 21) {
                 Debug.Log("Loaded backup save " + tryNumber);
-                LoadData(tryNumber + 1);
+                return LoadData(tryNumber + 1);
             }
-            return true;
+            return false;
 
         }
 
