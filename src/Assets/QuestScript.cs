@@ -545,7 +545,7 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
                 segmentOneTime = 1600;
 
                 mindps = new IdleNumber(33);
-                maxDamageCh = 90;
+                maxDamageCh = 0.9f;
                 maxdps = new IdleNumber(430);
                 minDamageCh = 0.19f;
                 bossXP = new IdleNumber(125000);
@@ -640,7 +640,7 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
                 segmentOneTime = 1600;
                 segmentTwoTimeRemovedByHero = 720;
                 mindps = new IdleNumber(33);
-                maxDamageCh = 90;
+                maxDamageCh = 0.9f;
                 maxdps = new IdleNumber(430);
                 minDamageCh = 0.19f;
                 bossXP = new IdleNumber(125000);
@@ -2251,11 +2251,11 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
             }
             else if (locationIndex == 1)
             {
-                location = "the abandoned mines of Dundil";
-                travelTime = 480;
-                QuestDescription += "Location: Abandoned Mines of Dundil (Travel: 8m)\n";
+                location = "Lake Loguna";
+                travelTime = 180;
+                QuestDescription += "Location: Lake Loguna (Travel: 3m)\n";
 
-                description = "Traveling toward the mines...";
+                description = "Traveling to Lake Loguna...";
             }
 
             if (location == "Figaro Forest")
@@ -2618,6 +2618,7 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
         {
             if (q.QuestName == QuestName)
             {
+                recStrAdd = recSpdAdd = recWitAdd = 0;
                 BuildRandomQuest(tavernIndex, PlayerData.Rand.Next(tier) + 1, -1, -1);
                 return;
             }
@@ -3705,7 +3706,7 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
         //arena quests don't process idle time
         if (bossLevel < 1 && !arenaQuest)
         {
-            int times = (int)(secondsPassed / (totalTimeToComplete - qSegments[0].modifiedTimeToComplete));
+            int times = qSegmentIndex == 0 && secondsPassed + timeSinceStart < qSegments[0].modifiedTimeToComplete ? 0 : (int)(secondsPassed / (totalTimeToComplete - qSegments[0].modifiedTimeToComplete));
 
             idleTimesFailed = failureChance() * (float)PlayerData.Rand.NextDouble() * times;
             if (idleTimesFailed > times)
