@@ -2857,19 +2857,19 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
         string returnString = string.Empty;
         float timePassed = seconds;
         float timeToDispay = seconds / 60f / 60f / 24f;
-        if (timeToDispay > 1)
+        if (timeToDispay >= 1)
         {
             returnString += (int)timeToDispay + "d ";
             timePassed %= 1 * 24 * 60 * 60;
         }
         timeToDispay = timePassed / 60f / 60f;
-        if (timeToDispay > 1)
+        if (timeToDispay >= 1)
         {
             returnString += (int)timeToDispay + "h ";
             timePassed %= 1 * 60 * 60;
         }
         timeToDispay = timePassed / 60f;
-        if (timeToDispay > 1)
+        if (timeToDispay >= 1)
         {
             returnString += (int)timeToDispay + "m ";
             timePassed %= 1 * 60;
@@ -2883,21 +2883,21 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
         string returnString = string.Empty;
         float timePassed = seconds;
         float timeToDispay = seconds / 60f / 60f / 24f;
-        if (timeToDispay > 1)
+        if (timeToDispay >= 1)
         {
             returnString += (int)timeToDispay + "d ";
             timePassed %= 1 * 24 * 60 * 60;
             return returnString;
         }
         timeToDispay = timePassed / 60f / 60f;
-        if (timeToDispay > 1)
+        if (timeToDispay >= 1)
         {
             returnString += (int)timeToDispay + "h ";
             timePassed %= 1 * 60 * 60;
             return returnString;
         }
         timeToDispay = timePassed / 60f;
-        if (timeToDispay > 1)
+        if (timeToDispay >= 1)
         {
             returnString += (int)timeToDispay + "m ";
             timePassed %= 1 * 60;

@@ -91,7 +91,11 @@ public class IdleNumber
         }
         else
         {
-            if(threeDigitValues[threeDigitValues.Count-2] >= 950)
+            if(threeDigitValues[threeDigitValues.Count-2] >= 950 && threeDigitValues[threeDigitValues.Count-1] == 999)
+            {
+                returnString = "1.0" + threeDigitDesignator(threeDigitValues.Count);
+            }
+            else if(threeDigitValues[threeDigitValues.Count-2] >= 950)
             {
                 returnString = (threeDigitValues[threeDigitValues.Count - 1] + 1) + ".0" + threeDigitDesignator(threeDigitValues.Count - 1);
             }
@@ -194,7 +198,7 @@ public class IdleNumber
             case 39:
                 return "oT";
             case 40:
-                return "Q";
+                return "nT";
         }
         return string.Empty;
     }
@@ -387,19 +391,19 @@ public class IdleNumber
 
         double remainingSeconds = seconds;
         double intervalCheck = (seconds / 60.0 / 60.0 / 24.0);
-        if(intervalCheck > 1.0)
+        if(intervalCheck >= 1.0)
         {
             returnString += (int)intervalCheck + "d ";
             remainingSeconds %= 60.0 * 60.0 * 24.0;
         }
         intervalCheck = remainingSeconds / 60.0 / 60.0;
-        if (intervalCheck > 1.0)
+        if (intervalCheck >= 1.0)
         {
             returnString += (int)intervalCheck + "h ";
             remainingSeconds %= 60.0 * 60.0;
         }
         intervalCheck = remainingSeconds / 60.0;
-        if (intervalCheck > 1.0)
+        if (intervalCheck >= 1.0)
         {
             returnString += (int)intervalCheck + "m ";
             remainingSeconds %= 60.0;
@@ -415,7 +419,7 @@ public class IdleNumber
 
         double remainingSeconds = seconds;
         double intervalCheck = (seconds / 60.0 / 60.0 / 24.0);
-        if (intervalCheck > 1.0)
+        if (intervalCheck >= 1.0)
         {
             returnString += (int)intervalCheck + "d ";
             remainingSeconds %= 60.0 * 60.0 * 24.0;
@@ -423,7 +427,7 @@ public class IdleNumber
             return returnString;
         }
         intervalCheck = remainingSeconds / 60.0 / 60.0;
-        if (intervalCheck > 1.0)
+        if (intervalCheck >= 1.0)
         {
             returnString += (int)intervalCheck + "h ";
             remainingSeconds %= 60.0 * 60.0;
@@ -431,7 +435,7 @@ public class IdleNumber
             return returnString;
         }
         intervalCheck = remainingSeconds / 60.0;
-        if (intervalCheck > 1.0)
+        if (intervalCheck >= 1.0)
         {
             returnString += (int)intervalCheck + "m ";
             remainingSeconds %= 60.0;
