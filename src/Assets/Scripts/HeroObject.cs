@@ -198,7 +198,7 @@ public class HeroObject : MonoBehaviour {
 			boost = ((int)(boost*10))/10.0f;
 			effectText.text = "x" + boost + "\n" + QuestScript.FormatTime(maxTimeRemaining);
 		} else if (skillNum == 3) {  // shields
-			float boost = 1.0f;
+			float boost = 0.0f;
 			float maxTimeRemaining = 0;
 			foreach (effect e in this.effects) {
 				boost += e.ShieldAmount();

@@ -143,7 +143,7 @@ public class QuestPopupScript : MonoBehaviour
         {
             gameObject.transform.GetComponent<Image>().color = new Color(225f / 255f, 8f / 255f, 219f / 255f);
         }
-        else if (levelFix == 5)
+        else if (levelFix == 6)
         {
             gameObject.transform.GetComponent<Image>().color = new Color(225f / 255f, 5f / 255f, 0f / 255f);
         }
