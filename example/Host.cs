@@ -20,7 +20,7 @@ public static class Host
         if (words.Length == 0) return true;
         string command = words[0];
         if (command == "quit") return false;
-        if (command == "wait")
+        if (command == "wait" && words.Skip(1).Take(2).All(w => float.TryParse(w, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out _)))
         {
             Wait(words.Length > 1 ? Number(words[1]) : FrameTime, words.Length > 2 ? Number(words[2]) : FrameTime);
             return !Engine.QuitRequested;
@@ -52,9 +52,9 @@ public static class Host
         else if (method == null) output.WriteLine("no method " + handler + (argument == null ? "()" : "(argument)"));
         else
         {
-            object[] args = argument == null ? new object[0]
+            Func<object[]> args = () => argument == null ? new object[0]
                 : new[] { Convert.ChangeType(argument, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
-            Invoke(() => method.Invoke(method.IsStatic ? null : target.transform.GetComponent(type), args));
+            Invoke(() => method.Invoke(method.IsStatic ? null : target.transform.GetComponent(type), args()));
         }
     }
 
