@@ -612,14 +612,14 @@ public class ApothecaryUpgradeScript : MonoBehaviour
   public static bool MakeRecipeKnown(int t1, int t2, int t3)
   {
     if (ApothecaryScript.knownRecipes == null ||
-        ApothecaryScript.knownRecipes.Length < 64)
+        ApothecaryScript.knownRecipes.Length < Constants.MAX_RECIPES)
     {
-      ApothecaryScript.knownRecipes = new bool[64];
+      ApothecaryScript.knownRecipes = new bool[Constants.MAX_RECIPES];
     }
     if (ApothecaryScript.knownRecipes2 == null ||
-        ApothecaryScript.knownRecipes2.Length < 64)
+        ApothecaryScript.knownRecipes2.Length < Constants.MAX_RECIPES)
     {
-      ApothecaryScript.knownRecipes2 = new bool[64];
+      ApothecaryScript.knownRecipes2 = new bool[Constants.MAX_RECIPES];
     }
     if (t1 < 5 && t2 < 5 && t3 < 5)
     {
@@ -649,7 +649,7 @@ public class ApothecaryUpgradeScript : MonoBehaviour
     bool found = false;
     if (apothecaryIndex == 1)
     {
-      for (int i = 0; i < 64; ++i)
+      for (int i = 0; i < Constants.MAX_RECIPES; ++i)
       {
         if (ApothecaryScript.knownRecipes != null)
         {
@@ -674,7 +674,7 @@ public class ApothecaryUpgradeScript : MonoBehaviour
     }
     else
     {
-      for (int i = 0; i < 64; ++i)
+      for (int i = 0; i < Constants.MAX_RECIPES; ++i)
       {
         if (ApothecaryScript.knownRecipes2 != null)
         {
