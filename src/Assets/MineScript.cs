@@ -90,7 +90,7 @@ public class MineScript : MonoBehaviour {
                     Iron.SubtractNumber(AbilityIronCost(index));
                     Silver.SubtractNumber(AbilitySilverCost(index));
                     Gold.SubtractNumber(AbilityGoldCost(index));
-                    abilityStatsTimeLeft = 3600.0f * 6;
+                    abilityStatsTimeLeft = HeroObject.SIX_HOURS;
                     PlayerData.SetEffectImages();
 
                     popupObject.transform.GetComponent<DestroyMe>().FinishMinePanel();
@@ -109,7 +109,7 @@ public class MineScript : MonoBehaviour {
                     Iron.SubtractNumber(AbilityIronCost(index));
                     Silver.SubtractNumber(AbilitySilverCost(index));
                     Gold.SubtractNumber(AbilityGoldCost(index));
-                    abilityArmourTimeLeft = 3600.0f * 6;
+                    abilityArmourTimeLeft = HeroObject.SIX_HOURS;
                     PlayerData.SetEffectImages();
 
                     popupObject.transform.GetComponent<DestroyMe>().FinishMinePanel();
@@ -128,7 +128,7 @@ public class MineScript : MonoBehaviour {
                     Iron.SubtractNumber(AbilityIronCost(index));
                     Silver.SubtractNumber(AbilitySilverCost(index));
                     Gold.SubtractNumber(AbilityGoldCost(index));
-                    abilityConstructionTimeLeft = 3600.0f * 6;
+                    abilityConstructionTimeLeft = HeroObject.SIX_HOURS;
                     PlayerData.SetEffectImages();
 
                     popupObject.transform.GetComponent<DestroyMe>().FinishMinePanel();
@@ -428,7 +428,7 @@ public class MineScript : MonoBehaviour {
     {
         if (assignedHero != null)
         {
-            assignedHero.timeToTravel = 3.0f;
+            assignedHero.timeToTravel = HeroObject.THREE_SECONDS;
             assignedHero.timeTravelledHome = 0.0f;
             assignedHero.gameObject.transform.position = new Vector2(10000.0f, 10000.0f);
             assignedHero.gameObject.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);
