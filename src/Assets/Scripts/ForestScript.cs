@@ -108,7 +108,7 @@ public class ForestScript : MonoBehaviour
             if (abilityStatsTimeLeft <= 0f)
             {
                 Food.SubtractNumber(AbilityFoodCost(index));
-                abilityStatsTimeLeft = 21600f;
+                abilityStatsTimeLeft = HeroObject.SIX_HOURS;
                 PlayerData.SetEffectImages();
                 popupObject.transform.GetComponent<DestroyMe>().FinishForestPanel();
                 ClickLevelPanel();
@@ -328,7 +328,7 @@ public class ForestScript : MonoBehaviour
     {
         if (assignedHero != null)
         {
-            assignedHero.timeToTravel = 3f;
+            assignedHero.timeToTravel = HeroObject.THREE_SECONDS;
             assignedHero.timeTravelledHome = 0f;
             assignedHero.gameObject.transform.position = new Vector2(10000, 10000);
             assignedHero.gameObject.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);
