@@ -16,7 +16,7 @@ public class DojoScript : MonoBehaviour {
 	}
 
 	public static void ReturnHero () {
-		assignedHero.timeToTravel = 3f;
+		assignedHero.timeToTravel = HeroObject.THREE_SECONDS;
 		assignedHero.timeTravelledHome = 0f;
 		assignedHero.gameObject.transform.position = new Vector2 (10000, 10000);
 		assignedHero.gameObject.transform.SetParent (GameObject.Find ("MainGameCanvas").transform, false);
