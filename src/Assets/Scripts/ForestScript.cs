@@ -314,11 +314,11 @@ public class ForestScript : MonoBehaviour
         if (assignedHero == null && !QuestHeroSelectorScript.QuestHeroSelectorPopupOpen && !HeroObject.popupOpen)
         {
             QuestHeroSelectorScript.QuestHeroSelectorPopupOpen = true;
-            GameObject popupObject = (GameObject)Instantiate(Resources.Load("QuestHeroSelectorPrefab"));
-            popupObject.tag = "QuestHeroSelector";
-            popupObject.transform.Find("textQuestName").transform.GetComponent<Text>().text = "Hunting Grounds";
-            popupObject.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);
-            QuestHeroSelectorScript qs = popupObject.GetComponent<QuestHeroSelectorScript>();
+            GameObject questHeroSelector = (GameObject)Instantiate(Resources.Load("QuestHeroSelectorPrefab"));
+            questHeroSelector.tag = "QuestHeroSelector";
+            questHeroSelector.transform.Find("textQuestName").transform.GetComponent<Text>().text = "Hunting Grounds";
+            questHeroSelector.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);
+            QuestHeroSelectorScript qs = questHeroSelector.GetComponent<QuestHeroSelectorScript>();
             qs.forForest = true;
             qs.Init();
         }
