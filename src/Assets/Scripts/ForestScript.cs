@@ -367,9 +367,9 @@ public class ForestScript : MonoBehaviour
         Food.AddNumber(add);
 
         GameObject anim = (GameObject)Instantiate(Resources.Load("ResourceAnimation"));
-        RectTransform na = anim.GetComponent<RectTransform>();
+        RectTransform rt = anim.GetComponent<RectTransform>();
         anim.transform.SetParent(forestObject.transform, false);
-        na.transform.localPosition = new Vector2(-600 + PlayerData.Rand.Next(700), 160);
+        rt.transform.localPosition = new Vector2(-600 + PlayerData.Rand.Next(700), 160);
         anim.transform.Find("Text").transform.GetComponent<Text>().text = "+" + add;
 
         if (foodSprite == null)
