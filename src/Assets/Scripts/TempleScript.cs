@@ -248,13 +248,13 @@ public class TempleScript : MonoBehaviour {
 			pietySprite = Resources.Load<Sprite>("Sprites/Piety");
 		}
 		double ran = PlayerData.Rand.NextDouble();
-		int crystals = (int)CollectAmount(tapping);
-		Piety.AddNumber(crystals);
+		int amount = (int)CollectAmount(tapping);
+		Piety.AddNumber(amount);
 		GameObject resourceAnimation = (GameObject)Instantiate(Resources.Load("ResourceAnimation"));
 		RectTransform rt = resourceAnimation.GetComponent<RectTransform>();
 		resourceAnimation.transform.SetParent(templeObject.transform, false);
 		rt.transform.localPosition = new Vector2(-250 + PlayerData.Rand.Next(430), 160);
-		resourceAnimation.transform.Find("Text").transform.GetComponent<Text>().text = "+" + crystals;
+		resourceAnimation.transform.Find("Text").transform.GetComponent<Text>().text = "+" + amount;
 		resourceAnimation.transform.Find("IngotImage").transform.GetComponent<Image>().sprite = pietySprite;
 		Destroy(resourceAnimation, 1.5f);
 	}
