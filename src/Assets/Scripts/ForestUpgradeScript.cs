@@ -4,9 +4,9 @@ public class ForestUpgradeScript : MonoBehaviour
 {
 	public ForestScript forestScript;
 	
-	public void SetForestScript(ForestScript ms)
+	public void SetForestScript(ForestScript fs)
 	{
-		forestScript = ms;
+		forestScript = fs;
 	}
 
     public void ClickActivate(int index)
