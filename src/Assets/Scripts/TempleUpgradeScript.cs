@@ -5,8 +5,8 @@ public class TempleUpgradeScript : MonoBehaviour {
 
 	public TempleScript tScript;
 
-	public void SetTempleScript(TempleScript ms) {
-		tScript = ms;
+	public void SetTempleScript(TempleScript ts) {
+		tScript = ts;
 	}
 
 	public void ClickActivate(int index) {
