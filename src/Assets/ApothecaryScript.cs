@@ -260,7 +260,7 @@ public class ApothecaryScript : MonoBehaviour {
 	}
 
 	public static IdleNumber goldCost(int fromlevel) {
-		int maxError = 1000;
+		int baseCost = 1000;
 		IdleNumber returnme = new IdleNumber(0);
 		returnme.AddNumber(fromlevel);
 		returnme.MultiplyBy(new IdleNumber(fromlevel));
@@ -269,7 +269,7 @@ public class ApothecaryScript : MonoBehaviour {
 		returnme.MultiplyBy(new IdleNumber(fromlevel));
 		returnme.MultiplyBy(new IdleNumber(100));
 		returnme.MultiplyBy(new IdleNumber(50));
-		returnme.AddNumber(maxError - 1);
+		returnme.AddNumber(baseCost - 1);
 		returnme.AddNumber(1);
 		returnme.MultiplyBy(10f);
 		if (fromlevel > 0) {
