@@ -47,12 +47,12 @@ public class TavernScript : MonoBehaviour {
 	public static int BossLevelBeaten = 0;
 	public static int BossLevelBeaten2 = 0;
 
-	private TavernQuestScript _tqs1;
-    private TavernQuestScript _tqs2;
-    private TavernQuestScript _tqs3;
-    private TavernQuestScript _tqs4;
-    private TavernQuestScript _tqs21;
-    private TavernQuestScript _tqs22;
+	private TavernQuestScript tavernQuestScript1;
+    private TavernQuestScript tavernQuestScript2;
+    private TavernQuestScript tavernQuestScript3;
+    private TavernQuestScript tavernQuestScript4;
+    private TavernQuestScript tavernQuestScript2_1;
+    private TavernQuestScript tavernQuestScript2_2;
 
 	public static bool Quest3Unlocked = false;
 	public static bool Hero3Unlocked = false;
@@ -1015,18 +1015,18 @@ public class TavernScript : MonoBehaviour {
 
             GameObject newQuest1 = (GameObject)(Instantiate(Resources.Load("TavernQuestPrefab")));
             newQuest1.transform.SetParent(gameObject.transform.Find("questPanel1"), false);
-            _tqs1 = newQuest1.transform.GetComponent<TavernQuestScript>();
+            tavernQuestScript1 = newQuest1.transform.GetComponent<TavernQuestScript>();
             GameObject newQuest2 = (GameObject)(Instantiate(Resources.Load("TavernQuestPrefab")));
             newQuest2.transform.SetParent(gameObject.transform.Find("questPanel2"), false);
-            _tqs2 = newQuest2.transform.GetComponent<TavernQuestScript>();
+            tavernQuestScript2 = newQuest2.transform.GetComponent<TavernQuestScript>();
             if (Quest3Unlocked == true)
             {
                 GameObject newQuest3 = (GameObject)(Instantiate(Resources.Load("TavernQuestPrefab")));
                 newQuest3.transform.SetParent(gameObject.transform.Find("questPanel3"), false);
-                _tqs3 = newQuest3.transform.GetComponent<TavernQuestScript>();
+                tavernQuestScript3 = newQuest3.transform.GetComponent<TavernQuestScript>();
                 GameObject newQuest4 = (GameObject)(Instantiate(Resources.Load("TavernQuestPrefab")));
                 newQuest4.transform.SetParent(gameObject.transform.Find("questPanel4"), false);
-                _tqs4 = newQuest4.transform.GetComponent<TavernQuestScript>();
+                tavernQuestScript4 = newQuest4.transform.GetComponent<TavernQuestScript>();
 			}
 
 		} else if (tNumber == 2) {
@@ -1063,10 +1063,10 @@ public class TavernScript : MonoBehaviour {
 
             GameObject newQuest1 = (GameObject)(Instantiate(Resources.Load("TavernQuestPrefab")));
             newQuest1.transform.SetParent(gameObject.transform.Find("questPanel21"), false);
-            _tqs21 = newQuest1.transform.GetComponent<TavernQuestScript>();
+            tavernQuestScript2_1 = newQuest1.transform.GetComponent<TavernQuestScript>();
             GameObject newQuest2 = (GameObject)(Instantiate(Resources.Load("TavernQuestPrefab")));
             newQuest2.transform.SetParent(gameObject.transform.Find("questPanel22"), false);
-            _tqs22 = newQuest2.transform.GetComponent<TavernQuestScript>();
+            tavernQuestScript2_2 = newQuest2.transform.GetComponent<TavernQuestScript>();
 		}
 		PlayerData.ShowBigText ("New Quests Posted!");
 	}
@@ -1179,29 +1179,29 @@ public class TavernScript : MonoBehaviour {
 				if (secondsToTQuestUpdate <= 0f)
 				{
 					tQuestsUpdated = true;
-					if (_tqs1 != null) {
-						tavern1Quest = _tqs1.questScript;
+					if (tavernQuestScript1 != null) {
+						tavern1Quest = tavernQuestScript1.questScript;
                         tavern1Quest.tavernIndex = 1;
                     }
-					if (_tqs2 != null) {
-						tavern2Quest = _tqs2.questScript;
+					if (tavernQuestScript2 != null) {
+						tavern2Quest = tavernQuestScript2.questScript;
                         tavern2Quest.tavernIndex = 2;
                     }
-					if (_tqs3 != null) {
-						tavern3Quest = _tqs3.questScript;
+					if (tavernQuestScript3 != null) {
+						tavern3Quest = tavernQuestScript3.questScript;
                         tavern3Quest.tavernIndex = 3;
                     }
-					if (_tqs4 != null) {
-						tavern4Quest = _tqs4.questScript;
+					if (tavernQuestScript4 != null) {
+						tavern4Quest = tavernQuestScript4.questScript;
                         tavern4Quest.tavernIndex = 4;
                     }
-					if (_tqs21 != null) {
-						tavern2_1Quest = _tqs21.questScript;
+					if (tavernQuestScript2_1 != null) {
+						tavern2_1Quest = tavernQuestScript2_1.questScript;
                         tavern2_1Quest.tavernIndex = 5;
                         tavern2_1Quest.town2Quest = true;
                     }
-					if (_tqs22 != null) {
-						tavern2_2Quest = _tqs22.questScript;
+					if (tavernQuestScript2_2 != null) {
+						tavern2_2Quest = tavernQuestScript2_2.questScript;
                         tavern2_2Quest.tavernIndex = 6;
                         tavern2_2Quest.town2Quest = true;
                     }
