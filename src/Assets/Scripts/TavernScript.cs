@@ -223,9 +223,9 @@ public class TavernScript : MonoBehaviour {
 
 		if (r == 0) {
 			ho.Name = string.Empty;
-			int robo1 = PlayerData.Rand.Next (11);
-			int robo2 = PlayerData.Rand.Next (11);
-			switch (robo1) {
+			int firstNameIndex = PlayerData.Rand.Next (11);
+			int lastNameIndex = PlayerData.Rand.Next (11);
+			switch (firstNameIndex) {
 			case 0:
 				ho.Name += "Francis";
 				break;
@@ -260,7 +260,7 @@ public class TavernScript : MonoBehaviour {
 				ho.Name += "Gerard";
 				break;
 			}
-			switch (robo2) {
+			switch (lastNameIndex) {
 			case 0:
 				ho.Name += " the Hero";
 				break;
@@ -323,9 +323,9 @@ public class TavernScript : MonoBehaviour {
 			ho.SpriteName = "KnightPortrait";
 		} else if (r == 1) {
 			ho.Name = string.Empty;
-			int robo1 = PlayerData.Rand.Next (10);
-			int robo2 = PlayerData.Rand.Next (10);
-			switch (robo1) {
+			int firstNameIndex = PlayerData.Rand.Next (10);
+			int lastNameIndex = PlayerData.Rand.Next (10);
+			switch (firstNameIndex) {
 			case 0:
 				ho.Name += "Snakgrag";
 				break;
@@ -357,7 +357,7 @@ public class TavernScript : MonoBehaviour {
 				ho.Name += "Thordream";
 				break;
 			}
-			switch (robo2) {
+			switch (lastNameIndex) {
 			case 0:
 				ho.Name += " Broadhelm";
 				break;
@@ -416,9 +416,9 @@ public class TavernScript : MonoBehaviour {
 			ho.SpriteName = "DwarfPortrait";
 		} else if (r == 2) {
 			ho.Name = string.Empty;
-			int robo1 = PlayerData.Rand.Next (10);
-			int robo2 = PlayerData.Rand.Next (10);
-			switch (robo1) {
+			int firstNameIndex = PlayerData.Rand.Next (10);
+			int lastNameIndex = PlayerData.Rand.Next (10);
+			switch (firstNameIndex) {
 			case 0:
 				ho.Name += "Kali";
 				break;
@@ -450,7 +450,7 @@ public class TavernScript : MonoBehaviour {
 				ho.Name += "Wynnter";
 				break;
 			}
-			switch (robo2) {
+			switch (lastNameIndex) {
 			case 0:
 				ho.Name += " Valtoris";
 				break;
@@ -510,9 +510,9 @@ public class TavernScript : MonoBehaviour {
 			ho.SpriteName = "FemaleElfPortrat";
 		} else if (r == 3) {
 			ho.Name = string.Empty;
-			int robo1 = PlayerData.Rand.Next (10);
-			int robo2 = PlayerData.Rand.Next (10);
-			switch (robo1) {
+			int firstNameIndex = PlayerData.Rand.Next (10);
+			int lastNameIndex = PlayerData.Rand.Next (10);
+			switch (firstNameIndex) {
 			case 0:
 				ho.Name += "Lilliana";
 				break;
@@ -544,7 +544,7 @@ public class TavernScript : MonoBehaviour {
 				ho.Name += "Simona";
 				break;
 			}
-			switch (robo2) {
+			switch (lastNameIndex) {
 			case 0:
 				ho.Name += " Scarface";
 				break;
@@ -604,8 +604,8 @@ public class TavernScript : MonoBehaviour {
 			ho.SpriteName = "FemaleRoguePortrait";
 		} else if (r == 4) {
 			ho.Name = string.Empty;
-			int robo1 = PlayerData.Rand.Next (10);
-			switch (robo1) {
+			int firstNameIndex = PlayerData.Rand.Next (10);
+			switch (firstNameIndex) {
 			case 0:
 				ho.Name += "Justrum";
 				break;
@@ -665,9 +665,9 @@ public class TavernScript : MonoBehaviour {
 
 		} else if (r == 100) {
 			ho.Name = string.Empty;
-			int robo1 = PlayerData.Rand.Next (10);
-			int robo2 = PlayerData.Rand.Next (10);
-			switch (robo1) {
+			int firstNameIndex = PlayerData.Rand.Next (10);
+			int lastNameIndex = PlayerData.Rand.Next (10);
+			switch (firstNameIndex) {
 			case 0:
 				ho.Name += "Toshio";
 				break;
@@ -699,7 +699,7 @@ public class TavernScript : MonoBehaviour {
 				ho.Name += "Takumi";
 				break;
 			}
-			switch (robo2) {
+			switch (lastNameIndex) {
 			case 0:
 				ho.Name += " Kunichika";
 				break;
