@@ -310,12 +310,12 @@ public class TavernScript : MonoBehaviour {
 			damagerate = 0.4f;
 			gemchance = 0.3f;
 
-			int rankQuote = PlayerData.Rand.Next (3);
-			if (rankQuote == 0) {
+			int quoteIndex = PlayerData.Rand.Next (3);
+			if (quoteIndex == 0) {
 				ho.quote = "\"My former liege was corrupt and without honour.  Now, I preserve justice in isolation.\"";
-			} else if (rankQuote == 1) {
+			} else if (quoteIndex == 1) {
 				ho.quote = "\"A knight has no honour without a master.  Perhaps you should be that master...\"";
-			} else if (rankQuote == 2) {
+			} else if (quoteIndex == 2) {
 				ho.quote = "\"I have little need for gold.  I need only to slay the enemies of the realm.\"";
 			}
 
@@ -404,12 +404,12 @@ public class TavernScript : MonoBehaviour {
 			damagerate = 1.2f;
 			gemchance = 0.1f;
 
-			int rankQuote = PlayerData.Rand.Next (3);
-			if (rankQuote == 0) {
+			int quoteIndex = PlayerData.Rand.Next (3);
+			if (quoteIndex == 0) {
 				ho.quote = "\"The mines are dry.  Now, I battle for gold.\"";
-			} else if (rankQuote == 1) {
+			} else if (quoteIndex == 1) {
 				ho.quote = "\"Orcs and elves can all suckle on the dragon's burp!\"";
-			} else if (rankQuote == 2) {
+			} else if (quoteIndex == 2) {
 				ho.quote = "\"Coin for an axe - that is my family's way.\"";
 			}
 			ho.heroImage = Resources.Load<Sprite> ("HeroImages/DwarfPortrait");
@@ -497,12 +497,12 @@ public class TavernScript : MonoBehaviour {
 			damagerate = 1.2f;
 			gemchance = 0.12f;
 
-			int rankQuote = PlayerData.Rand.Next (3);
-			if (rankQuote == 0) {
+			int quoteIndex = PlayerData.Rand.Next (3);
+			if (quoteIndex == 0) {
 				ho.quote = "\"A blight grows upon the land.  I must cure it!\"";
-			} else if (rankQuote == 1) {
+			} else if (quoteIndex == 1) {
 				ho.quote = "\"A sickness has taken my forest.  I shall do all I must to help.\"";
-			} else if (rankQuote == 2) {
+			} else if (quoteIndex == 2) {
 				ho.quote = "\"How foul a stench the dwarves here create...\"";
 			}
 
@@ -591,12 +591,12 @@ public class TavernScript : MonoBehaviour {
 			damagerate = 1.5f;
 			gemchance = 0.075f;
 
-			int rankQuote = PlayerData.Rand.Next (3);
-			if (rankQuote == 0) {
+			int quoteIndex = PlayerData.Rand.Next (3);
+			if (quoteIndex == 0) {
 				ho.quote = "\"...\"";
-			} else if (rankQuote == 1) {
+			} else if (quoteIndex == 1) {
 				ho.quote = "\"A coin stolen is a coin earned.\"";
-			} else if (rankQuote == 2) {
+			} else if (quoteIndex == 2) {
 				ho.quote = "\"Must we venture out during the day?  The night does loosen the coinpurse so...\"";
 			}
 
@@ -652,12 +652,12 @@ public class TavernScript : MonoBehaviour {
 			damagerate = 1.65f;
 			gemchance = 0.2f;
 
-			int rankQuote = PlayerData.Rand.Next (3);
-			if (rankQuote == 0) {
+			int quoteIndex = PlayerData.Rand.Next (3);
+			if (quoteIndex == 0) {
 				ho.quote = "\"Vas Flam Hur!\"";
-			} else if (rankQuote == 1) {
+			} else if (quoteIndex == 1) {
 				ho.quote = "\"The knowledge of the ancients awaits us.  Let us seek it!\"";
-			} else if (rankQuote == 2) {
+			} else if (quoteIndex == 2) {
 				ho.quote = "\"I am old, but there is great power in these bones.\"";
 			}
 			ho.heroImage = Resources.Load<Sprite> ("HeroImages/MagePortrait");
@@ -746,12 +746,12 @@ public class TavernScript : MonoBehaviour {
 			damagerate = 0.5f;
 			gemchance = 0.1f;
 
-			int rankQuote = PlayerData.Rand.Next (3);
-			if (rankQuote == 0) {
+			int quoteIndex = PlayerData.Rand.Next (3);
+			if (quoteIndex == 0) {
 				ho.quote = "\"I hear and I forget.  I see and I remember.  I do and I understand.\"";
-			} else if (rankQuote == 1) {
+			} else if (quoteIndex == 1) {
 				ho.quote = "\"Train equally the mind and body.\"";
-			} else if (rankQuote == 2) {
+			} else if (quoteIndex == 2) {
 				ho.quote = "\"That which is benevolent is invincible.\"";
 			}
 			ho.heroImage = Resources.Load<Sprite> ("HeroImages/MonkHero");
