@@ -189,32 +189,32 @@ public class TavernScript : MonoBehaviour {
 		}
 
 		if (PlayerData.Rand.NextDouble () < AlwaysPlayableChance && staticIndex < 0) {
-			int totalInt = 4;
+			int uniqueCount = 4;
 			if (PlayerData.TavernLevel >= 5) {
-				totalInt += 1;
+				uniqueCount += 1;
 			}
-			int randF = 5 + PlayerData.Rand.Next (totalInt);
-			bool unfound = false;
+			int uniqueIndex = 5 + PlayerData.Rand.Next (uniqueCount);
+			bool alreadyPresent = false;
 			foreach (HeroObject h in GuildHallScript.HeroList ()) {
-				if (randF == 5) {
-					if (h.Name.Contains ("Vigo")) { unfound = true; }
-				} else if (randF == 6) {
-					if (h.Name.Contains ("The Baron")) { unfound = true; }
-				} else if (randF == 7) {
-					if (h.Name.Contains ("Kittiara")) { unfound = true; }
-				} else if (randF == 8) {
-					if (h.Name.Contains ("Hanzo")) { unfound = true; }
-				} else if (randF == 9) {
-					if (h.Name.Contains ("Renewer")) { unfound = true; }
+				if (uniqueIndex == 5) {
+					if (h.Name.Contains ("Vigo")) { alreadyPresent = true; }
+				} else if (uniqueIndex == 6) {
+					if (h.Name.Contains ("The Baron")) { alreadyPresent = true; }
+				} else if (uniqueIndex == 7) {
+					if (h.Name.Contains ("Kittiara")) { alreadyPresent = true; }
+				} else if (uniqueIndex == 8) {
+					if (h.Name.Contains ("Hanzo")) { alreadyPresent = true; }
+				} else if (uniqueIndex == 9) {
+					if (h.Name.Contains ("Renewer")) { alreadyPresent = true; }
 				}
 			}
-			if (randF == 5 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Vigo")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Vigo")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Vigo")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Vigo")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Vigo")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Vigo")))) { unfound = true; }
-			if (randF == 6 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("The Baron")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("The Baron")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("The Baron")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("The Baron")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("The Baron")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("The Baron")))) { unfound = true; }
-			if (randF == 7 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Kittiara")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Kittiara")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Kittiara")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Kittiara")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Kittiara")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Kittiara")))) { unfound = true; }
-			if (randF == 8 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Hanzo")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Hanzo")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Hanzo")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Hanzo")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Hanzo")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Hanzo")))) { unfound = true; }
-			if (randF == 9 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Renewer")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Renewer")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Renewer")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Renewer")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Renewer")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Renewer")))) { unfound = true; }
-			if (!unfound) {
-				r = randF;
+			if (uniqueIndex == 5 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Vigo")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Vigo")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Vigo")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Vigo")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Vigo")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Vigo")))) { alreadyPresent = true; }
+			if (uniqueIndex == 6 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("The Baron")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("The Baron")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("The Baron")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("The Baron")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("The Baron")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("The Baron")))) { alreadyPresent = true; }
+			if (uniqueIndex == 7 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Kittiara")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Kittiara")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Kittiara")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Kittiara")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Kittiara")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Kittiara")))) { alreadyPresent = true; }
+			if (uniqueIndex == 8 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Hanzo")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Hanzo")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Hanzo")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Hanzo")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Hanzo")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Hanzo")))) { alreadyPresent = true; }
+			if (uniqueIndex == 9 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Renewer")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Renewer")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Renewer")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Renewer")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Renewer")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Renewer")))) { alreadyPresent = true; }
+			if (!alreadyPresent) {
+				r = uniqueIndex;
 			}
 		}
 
