@@ -155,20 +155,20 @@ public class TavernUpgradeScript : MonoBehaviour
 
             for (int i = 1; i <= TavernScript.BossLevelBeaten; i++)
             {
-                GameObject panel = (GameObject) gameObject.transform.Find("boss"+i.ToString()).gameObject;
+                GameObject panel = gameObject.transform.Find("boss"+i.ToString()).gameObject;
                 panel.transform.GetComponent<Image>().color = new Color(0.75f,0.75f,0.75f, 1f);
                 panel.transform.Find("checkImage").transform.GetComponent<Image>().color = new Color(0.9f, 0.9f, 0.9f, 0.75f);
                 panel.transform.Find("questionMarkImage").transform.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
             }
             if (TavernScript.BossLevelBeaten < 8)
             {
-                GameObject panel = (GameObject)gameObject.transform.Find("boss" + (TavernScript.BossLevelBeaten+1).ToString()).gameObject;
+                GameObject panel = gameObject.transform.Find("boss" + (TavernScript.BossLevelBeaten+1).ToString()).gameObject;
                 panel.transform.GetComponent<Image>().color = new Color(1f,1f,1f, 1f);
                 panel.transform.Find("checkImage").transform.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);                
             }
             for (int i = TavernScript.BossLevelBeaten+2; i <= 8; i++)
             {
-                GameObject panel = (GameObject)gameObject.transform.Find("boss" + i.ToString()).gameObject;
+                GameObject panel = gameObject.transform.Find("boss" + i.ToString()).gameObject;
                 panel.transform.GetComponent<Image>().color = new Color(0f,0f,0f, .75f);
                 panel.transform.Find("checkImage").transform.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
                 panel.transform.Find("questionMarkImage").transform.GetComponent<Image>().color = new Color(.66f, .66f, .66f, .5f);
@@ -256,20 +256,20 @@ public class TavernUpgradeScript : MonoBehaviour
             gameObject.transform.Find("textQuestLevel").transform.GetComponent<Text>().text = "Max. Quest Tier: " + PlayerData.tavern2Level + " (II)";
             for (int i = 1; i <= TavernScript.BossLevelBeaten2; i++)
             {
-                GameObject panel = (GameObject)gameObject.transform.Find("boss" + i.ToString()).gameObject;
+                GameObject panel = gameObject.transform.Find("boss" + i.ToString()).gameObject;
                 panel.transform.GetComponent<Image>().color = new Color(0.75f, 0.75f, 0.75f, 1f);
                 panel.transform.Find("checkImage").transform.GetComponent<Image>().color = new Color(0.9f, 0.9f, 0.9f, 0.75f);
                 panel.transform.Find("questionMarkImage").transform.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
             }
             if (TavernScript.BossLevelBeaten2 < 5)
             {
-                GameObject panel = (GameObject)gameObject.transform.Find("boss" + (TavernScript.BossLevelBeaten2 + 1).ToString()).gameObject;
+                GameObject panel = gameObject.transform.Find("boss" + (TavernScript.BossLevelBeaten2 + 1).ToString()).gameObject;
                 panel.transform.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
                 panel.transform.Find("checkImage").transform.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
             }
             for (int i = TavernScript.BossLevelBeaten2 + 2; i <= 5; i++)
             {
-                GameObject panel = (GameObject)gameObject.transform.Find("boss" + i.ToString()).gameObject;
+                GameObject panel = gameObject.transform.Find("boss" + i.ToString()).gameObject;
                 panel.transform.GetComponent<Image>().color = new Color(0f, 0f, 0f, .75f);
                 panel.transform.Find("checkImage").transform.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
                 panel.transform.Find("questionMarkImage").transform.GetComponent<Image>().color = new Color(.66f, .66f, .66f, .5f);
