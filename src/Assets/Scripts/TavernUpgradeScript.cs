@@ -101,46 +101,46 @@ public class TavernUpgradeScript : MonoBehaviour
   
     private IdleNumber goldCost(int fromlevel,int tavernNumber)
     {
-        double div = fromlevel;
+        double overallLevel = fromlevel;
         IdleNumber retVal = new IdleNumber(0);
         retVal.AddNumber(fromlevel);
-        if (tavernNumber == 2) { div += 5; }
-        retVal.MultiplyBy(new IdleNumber(div));
-        retVal.MultiplyBy(new IdleNumber(div));
-        retVal.MultiplyBy(new IdleNumber(div));
-        retVal.MultiplyBy(new IdleNumber(div));
-        retVal.MultiplyBy(div * div);
+        if (tavernNumber == 2) { overallLevel += 5; }
+        retVal.MultiplyBy(new IdleNumber(overallLevel));
+        retVal.MultiplyBy(new IdleNumber(overallLevel));
+        retVal.MultiplyBy(new IdleNumber(overallLevel));
+        retVal.MultiplyBy(new IdleNumber(overallLevel));
+        retVal.MultiplyBy(overallLevel * overallLevel);
         retVal.MultiplyBy(new IdleNumber(200));
-        if (fromlevel >= 5 || tavernNumber == 2) { retVal.MultiplyBy((System.Math.Pow(10, div-4)*3)); }
+        if (fromlevel >= 5 || tavernNumber == 2) { retVal.MultiplyBy((System.Math.Pow(10, overallLevel-4)*3)); }
         return retVal;
     }
-    private float buildTime(int level)
+    private float buildTime(int overallLevel)
     {
         if (PlayerData.TESTING) { return 60; }
-        if (level ==  2) { return 600; }
-        if (level == 3) { return 3600; }
-        if (level == 4) { return 4 * 3600; }
-        if (level == 5) { return 12 * 3600; }
-        if (level == 6) { return 18 * 3600; }
-        if (level == 7) { return 24 * 3600; }
-        if (level == 8) { return 24 * 3600; }
-        if (level > 8) { return 1.5f * 24 * 3600; }
+        if (overallLevel ==  2) { return 600; }
+        if (overallLevel == 3) { return 3600; }
+        if (overallLevel == 4) { return 4 * 3600; }
+        if (overallLevel == 5) { return 12 * 3600; }
+        if (overallLevel == 6) { return 18 * 3600; }
+        if (overallLevel == 7) { return 24 * 3600; }
+        if (overallLevel == 8) { return 24 * 3600; }
+        if (overallLevel > 8) { return 1.5f * 24 * 3600; }
 
         return 45;
     }
     public static IdleNumber prestigeCost(int fromlevel,int tavernNumber)
     {
-        int div = fromlevel;
+        int overallLevel = fromlevel;
         IdleNumber retVal = new IdleNumber(0);
-        retVal.AddNumber(div);
-        if (tavernNumber == 2) { div += 5;  }
-        retVal.MultiplyBy(new IdleNumber(div));
-        retVal.MultiplyBy(new IdleNumber(div));
-        retVal.MultiplyBy(new IdleNumber(div));
-        retVal.MultiplyBy(new IdleNumber(div));
+        retVal.AddNumber(overallLevel);
+        if (tavernNumber == 2) { overallLevel += 5;  }
+        retVal.MultiplyBy(new IdleNumber(overallLevel));
+        retVal.MultiplyBy(new IdleNumber(overallLevel));
+        retVal.MultiplyBy(new IdleNumber(overallLevel));
+        retVal.MultiplyBy(new IdleNumber(overallLevel));
         retVal.MultiplyBy(new IdleNumber(30));
         retVal.AddNumber(35);
-        retVal.AddNumber(div * 10);
+        retVal.AddNumber(overallLevel * 10);
         return retVal;
     }
 
