@@ -415,8 +415,7 @@ public class MarketScript : MonoBehaviour {
 
     public static void SetSign()
     {
-        int marketLevel = MarketLevel;
-        GameObject.Find("marketplaceImage").transform.Find("levelPanel").transform.Find("levelButton").transform.Find("Text").transform.GetComponent<Text>().text = "" + marketLevel;
+        GameObject.Find("marketplaceImage").transform.Find("levelPanel").transform.Find("levelButton").transform.Find("Text").transform.GetComponent<Text>().text = "" + MarketLevel;
     }
 
     public void HelpClick()
