@@ -124,8 +124,7 @@ public class BlacksmithScript : MonoBehaviour {
 
     public static void SetSign()
     {
-        int toLevel = Level;
-        GameObject.Find("blacksmithImage").transform.Find("levelPanel").transform.Find("levelButton").transform.Find("Text").transform.GetComponent<Text>().text = toLevel.ToString();
+        GameObject.Find("blacksmithImage").transform.Find("levelPanel").transform.Find("levelButton").transform.Find("Text").transform.GetComponent<Text>().text = Level.ToString();
     }
 
     private int maxUpgradeLevel()
