@@ -34,8 +34,7 @@ public class BuildersScript : MonoBehaviour {
 
     public static void SetSign()
     {
-        int toLevel = PlayerData.builderLevel;
-        GameObject.Find("buildersImage").transform.Find("levelPanel").transform.Find("buildersLevelButton").transform.Find("Text").transform.GetComponent<Text>().text = toLevel.ToString();
+        GameObject.Find("buildersImage").transform.Find("levelPanel").transform.Find("buildersLevelButton").transform.Find("Text").transform.GetComponent<Text>().text = PlayerData.builderLevel.ToString();
     }
 
 	public void ClickLevelButton()
