@@ -25,13 +25,11 @@ public class EquipmentObject {
     public EquipmentObject (string iName) {
         this.itemName = iName;
 
-        string full_name = iName;
-
         this.equipmentLevel = BonusLevel(iName);
         this.equipmentTier = Tier(iName);
-        SetBonuses(full_name, equipmentLevel);
+        SetBonuses(iName, equipmentLevel);
 
-		SetEquippableRaces (full_name);
+		SetEquippableRaces (iName);
     }
 
 	public static int BonusLevel (string item) {
