@@ -53,9 +53,9 @@ public class TreasureChestScript : MonoBehaviour {
 			}
 		} else if (PlayerData.Rand.NextDouble() < equipmentChance) {
 			lootItem = EquipmentObject.PossibleEquipment(maxLevel, includeTown2)[PlayerData.Rand.Next(EquipmentObject.PossibleEquipment(maxLevel, includeTown2).Count)];
-			int className = minLevel + PlayerData.Rand.Next(maxLevel - minLevel + 1);
-			if (className > 0) {
-				lootItem = "+" + className + " " + lootItem;
+			int bonusLevel = minLevel + PlayerData.Rand.Next(maxLevel - minLevel + 1);
+			if (bonusLevel > 0) {
+				lootItem = "+" + bonusLevel + " " + lootItem;
 			}
 			//additional tier component
 			if (maxLevel > 3 && PlayerData.Rand.NextDouble() < .05) {
