@@ -26,7 +26,7 @@ public class TreasureChestScript : MonoBehaviour {
 
 	public void SetLoot(int minLevel, int maxLevel, float equipmentChance, string item, bool includeTown2) {
 		lootItem = item;
-		double equipRan = PlayerData.Rand.NextDouble();
+		double charmRan = PlayerData.Rand.NextDouble();
 		if (PlayerData.Rand.NextDouble() < charmChance && equipmentChance < 1) {
 			if (maxLevel >= 30 && PlayerData.Rand.NextDouble() < .10) {
 				lootItem = "Crown";
@@ -36,17 +36,17 @@ public class TreasureChestScript : MonoBehaviour {
 				lootItem = "Boost Charm";
 			} else if (maxLevel >= 10 && PlayerData.Rand.NextDouble() < .10) {
 				lootItem = "Gold Trophy";
-			} else if (equipRan < .47) {
+			} else if (charmRan < .47) {
 				lootItem = "Gold Charm";
-			} else if (equipRan < .70) {
+			} else if (charmRan < .70) {
 				lootItem = "Prestige Charm";
-			} else if (equipRan < .78) {
+			} else if (charmRan < .78) {
 				lootItem = "Quicksilver Charm";
-			} else if (equipRan < .86) {
+			} else if (charmRan < .86) {
 				lootItem = "Brute Charm";
-			} else if (equipRan < .89) {
+			} else if (charmRan < .89) {
 				lootItem = "Time Charm";
-			} else if (equipRan < .92) {
+			} else if (charmRan < .92) {
 				lootItem = "Tap Charm";
 			} else {
 				lootItem = "Wisdom Charm";
