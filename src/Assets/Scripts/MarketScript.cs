@@ -221,16 +221,16 @@ public class MarketScript : MonoBehaviour {
 
 
 
-        string testMessage = "Health Potion";
+        string newItem1Name = "Health Potion";
         double sixthChance = PlayerData.Rand.NextDouble();
         if (sixthChance < 0.25)
         {
             int bonus = (MarketLevel * MarketLevel) / 2 + 2;
             bonus = PlayerData.Rand.Next(bonus);
-            testMessage = EquipmentObject.PossibleEquipment(bonus,false)[PlayerData.Rand.Next(EquipmentObject.PossibleEquipment(bonus,false).Count)];
+            newItem1Name = EquipmentObject.PossibleEquipment(bonus,false)[PlayerData.Rand.Next(EquipmentObject.PossibleEquipment(bonus,false).Count)];
             if (bonus > 0)
             {
-                testMessage = "+" + bonus + " " + testMessage;
+                newItem1Name = "+" + bonus + " " + newItem1Name;
             }
             int tier = MarketLevel;
             if (PlayerData.Rand.NextDouble() < 0.09)
@@ -243,52 +243,52 @@ public class MarketScript : MonoBehaviour {
                 {
                     tier = 9;
                 }
-                testMessage = testMessage + "[T" + tier + "]";
+                newItem1Name = newItem1Name + "[T" + tier + "]";
             }
         }
         else
         {
-            testMessage = ItemScript.RandomConsumable(MarketLevel);
+            newItem1Name = ItemScript.RandomConsumable(MarketLevel);
         }
 
-        string testMessage2 = "Dagger";
+        string newItem2Name = "Dagger";
         double sixthChance2 = PlayerData.Rand.NextDouble();
         if (sixthChance2 < 0.25 )
         {
             int bonus2 = (MarketLevel * MarketLevel) / 2;
             bonus2 = PlayerData.Rand.Next(bonus2 + 2);
-            testMessage2 = EquipmentObject.PossibleEquipment(bonus2,false)[PlayerData.Rand.Next(EquipmentObject.PossibleEquipment(bonus2,false).Count)];
+            newItem2Name = EquipmentObject.PossibleEquipment(bonus2,false)[PlayerData.Rand.Next(EquipmentObject.PossibleEquipment(bonus2,false).Count)];
             if (bonus2 > 0)
             {
-                testMessage2 = "+" + bonus2 + " " + testMessage2;
+                newItem2Name = "+" + bonus2 + " " + newItem2Name;
             }
         }else
         {
-            testMessage2 = ItemScript.RandomConsumable(MarketLevel);
+            newItem2Name = ItemScript.RandomConsumable(MarketLevel);
         }
 
 
 
-        string testMessage3 = "Medium Health Potion";
+        string newItem3Name = "Medium Health Potion";
         double sixthChance3 = PlayerData.Rand.NextDouble();
         if (sixthChance3 < 0.25)
         {
             int bonus3 = (MarketLevel * MarketLevel) / 2;
             bonus3 = PlayerData.Rand.Next(bonus3 + 2);
-            testMessage3 = EquipmentObject.PossibleEquipment(bonus3,false)[PlayerData.Rand.Next(EquipmentObject.PossibleEquipment(bonus3,false).Count)];
+            newItem3Name = EquipmentObject.PossibleEquipment(bonus3,false)[PlayerData.Rand.Next(EquipmentObject.PossibleEquipment(bonus3,false).Count)];
             if (bonus3 > 0)
             {
-                testMessage3 = "+" + bonus3 + " " + testMessage3;
+                newItem3Name = "+" + bonus3 + " " + newItem3Name;
             }
         }else
         {
-            testMessage3 = ItemScript.RandomConsumable(MarketLevel);
+            newItem3Name = ItemScript.RandomConsumable(MarketLevel);
         }
 
 
-        item1Name = testMessage;
+        item1Name = newItem1Name;
         item1 = (GameObject)Instantiate(Resources.Load("ItemPrefab"));
-        item1.transform.GetComponent<ItemScript>().itemName = testMessage;
+        item1.transform.GetComponent<ItemScript>().itemName = newItem1Name;
         item1.transform.GetComponent<ItemScript>().InShop = true;
         item1.transform.GetComponent<ItemScript>().shopIndex = 1;
         SetItemType(item1.transform.GetComponent<ItemScript>());
@@ -296,14 +296,14 @@ public class MarketScript : MonoBehaviour {
         {
             item1.transform.GetComponent<ItemScript>().BuildEquipment(item1Name, item1);
         }
-        ItemScript.SetItemPrefabImages(item1, testMessage);
+        ItemScript.SetItemPrefabImages(item1, newItem1Name);
         item1.transform.SetParent(marketplaceImage.transform.Find("itemPanel1").transform, false);
         GameObject.Find("marketplaceImage").transform.Find("item1CostText").transform.GetComponent<Text>().text = new IdleNumber(item1.transform.GetComponent<ItemScript>().goldValue()).StringVersionC();
 
 
-        item2Name = testMessage2;
+        item2Name = newItem2Name;
         item2 = (GameObject)Instantiate(Resources.Load("ItemPrefab"));
-        item2.transform.GetComponent<ItemScript>().itemName = testMessage2;
+        item2.transform.GetComponent<ItemScript>().itemName = newItem2Name;
         item2.transform.GetComponent<ItemScript>().InShop = true;
         item2.transform.GetComponent<ItemScript>().shopIndex = 2;
         SetItemType(item2.transform.GetComponent<ItemScript>());
@@ -311,14 +311,14 @@ public class MarketScript : MonoBehaviour {
         {
             item2.transform.GetComponent<ItemScript>().BuildEquipment(item2Name,item2);
         }
-        ItemScript.SetItemPrefabImages(item2, testMessage2);
+        ItemScript.SetItemPrefabImages(item2, newItem2Name);
         item2.transform.SetParent(marketplaceImage.transform.Find("itemPanel2").transform, false);
         GameObject.Find("marketplaceImage").transform.Find("item2CostText").transform.GetComponent<Text>().text = new IdleNumber(item2.transform.GetComponent<ItemScript>().goldValue()).StringVersionC();
 
 
-        item3Name = testMessage3;
+        item3Name = newItem3Name;
         item3 = (GameObject)Instantiate(Resources.Load("ItemPrefab"));
-        item3.transform.GetComponent<ItemScript>().itemName = testMessage3;
+        item3.transform.GetComponent<ItemScript>().itemName = newItem3Name;
         item3.transform.GetComponent<ItemScript>().InShop = true;
         item3.transform.GetComponent<ItemScript>().shopIndex = 3;
         SetItemType(item3.transform.GetComponent<ItemScript>());
@@ -326,7 +326,7 @@ public class MarketScript : MonoBehaviour {
         {
             item3.transform.GetComponent<ItemScript>().BuildEquipment(item3Name, item3);
         }
-        ItemScript.SetItemPrefabImages(item3, testMessage3);
+        ItemScript.SetItemPrefabImages(item3, newItem3Name);
         item3.transform.SetParent(marketplaceImage.transform.Find("itemPanel3").transform, false);
         GameObject.Find("marketplaceImage").transform.Find("item3CostText").transform.GetComponent<Text>().text = new IdleNumber(item3.transform.GetComponent<ItemScript>().goldValue()).StringVersionC();
 
