@@ -222,8 +222,8 @@ public class MarketScript : MonoBehaviour {
 
 
         string newItem1Name = "Health Potion";
-        double sixthChance = PlayerData.Rand.NextDouble();
-        if (sixthChance < 0.25)
+        double equipmentRoll = PlayerData.Rand.NextDouble();
+        if (equipmentRoll < 0.25)
         {
             int bonus = (MarketLevel * MarketLevel) / 2 + 2;
             bonus = PlayerData.Rand.Next(bonus);
@@ -252,8 +252,8 @@ public class MarketScript : MonoBehaviour {
         }
 
         string newItem2Name = "Dagger";
-        double sixthChance2 = PlayerData.Rand.NextDouble();
-        if (sixthChance2 < 0.25 )
+        double equipmentRoll2 = PlayerData.Rand.NextDouble();
+        if (equipmentRoll2 < 0.25 )
         {
             int bonus2 = (MarketLevel * MarketLevel) / 2;
             bonus2 = PlayerData.Rand.Next(bonus2 + 2);
@@ -270,8 +270,8 @@ public class MarketScript : MonoBehaviour {
 
 
         string newItem3Name = "Medium Health Potion";
-        double sixthChance3 = PlayerData.Rand.NextDouble();
-        if (sixthChance3 < 0.25)
+        double equipmentRoll3 = PlayerData.Rand.NextDouble();
+        if (equipmentRoll3 < 0.25)
         {
             int bonus3 = (MarketLevel * MarketLevel) / 2;
             bonus3 = PlayerData.Rand.Next(bonus3 + 2);
