@@ -47,12 +47,12 @@ public class TavernScript : MonoBehaviour {
 	public static int BossLevelBeaten = 0;
 	public static int BossLevelBeaten2 = 0;
 
-	private TavernQuestScript _tqs1;
-    private TavernQuestScript _tqs2;
-    private TavernQuestScript _tqs3;
-    private TavernQuestScript _tqs4;
-    private TavernQuestScript _tqs21;
-    private TavernQuestScript _tqs22;
+	private TavernQuestScript tavernQuestScript1;
+    private TavernQuestScript tavernQuestScript2;
+    private TavernQuestScript tavernQuestScript3;
+    private TavernQuestScript tavernQuestScript4;
+    private TavernQuestScript tavernQuestScript2_1;
+    private TavernQuestScript tavernQuestScript2_2;
 
 	public static bool Quest3Unlocked = false;
 	public static bool Hero3Unlocked = false;
@@ -189,32 +189,32 @@ public class TavernScript : MonoBehaviour {
 		}
 
 		if (PlayerData.Rand.NextDouble () < AlwaysPlayableChance && staticIndex < 0) {
-			int totalInt = 4;
+			int uniqueCount = 4;
 			if (PlayerData.TavernLevel >= 5) {
-				totalInt += 1;
+				uniqueCount += 1;
 			}
-			int randF = 5 + PlayerData.Rand.Next (totalInt);
-			bool unfound = false;
+			int uniqueIndex = 5 + PlayerData.Rand.Next (uniqueCount);
+			bool alreadyPresent = false;
 			foreach (HeroObject h in GuildHallScript.HeroList ()) {
-				if (randF == 5) {
-					if (h.Name.Contains ("Vigo")) { unfound = true; }
-				} else if (randF == 6) {
-					if (h.Name.Contains ("The Baron")) { unfound = true; }
-				} else if (randF == 7) {
-					if (h.Name.Contains ("Kittiara")) { unfound = true; }
-				} else if (randF == 8) {
-					if (h.Name.Contains ("Hanzo")) { unfound = true; }
-				} else if (randF == 9) {
-					if (h.Name.Contains ("Renewer")) { unfound = true; }
+				if (uniqueIndex == 5) {
+					if (h.Name.Contains ("Vigo")) { alreadyPresent = true; }
+				} else if (uniqueIndex == 6) {
+					if (h.Name.Contains ("The Baron")) { alreadyPresent = true; }
+				} else if (uniqueIndex == 7) {
+					if (h.Name.Contains ("Kittiara")) { alreadyPresent = true; }
+				} else if (uniqueIndex == 8) {
+					if (h.Name.Contains ("Hanzo")) { alreadyPresent = true; }
+				} else if (uniqueIndex == 9) {
+					if (h.Name.Contains ("Renewer")) { alreadyPresent = true; }
 				}
 			}
-			if (randF == 5 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Vigo")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Vigo")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Vigo")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Vigo")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Vigo")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Vigo")))) { unfound = true; }
-			if (randF == 6 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("The Baron")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("The Baron")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("The Baron")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("The Baron")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("The Baron")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("The Baron")))) { unfound = true; }
-			if (randF == 7 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Kittiara")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Kittiara")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Kittiara")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Kittiara")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Kittiara")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Kittiara")))) { unfound = true; }
-			if (randF == 8 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Hanzo")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Hanzo")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Hanzo")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Hanzo")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Hanzo")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Hanzo")))) { unfound = true; }
-			if (randF == 9 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Renewer")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Renewer")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Renewer")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Renewer")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Renewer")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Renewer")))) { unfound = true; }
-			if (!unfound) {
-				r = randF;
+			if (uniqueIndex == 5 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Vigo")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Vigo")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Vigo")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Vigo")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Vigo")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Vigo")))) { alreadyPresent = true; }
+			if (uniqueIndex == 6 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("The Baron")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("The Baron")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("The Baron")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("The Baron")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("The Baron")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("The Baron")))) { alreadyPresent = true; }
+			if (uniqueIndex == 7 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Kittiara")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Kittiara")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Kittiara")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Kittiara")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Kittiara")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Kittiara")))) { alreadyPresent = true; }
+			if (uniqueIndex == 8 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Hanzo")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Hanzo")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Hanzo")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Hanzo")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Hanzo")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Hanzo")))) { alreadyPresent = true; }
+			if (uniqueIndex == 9 && ((tavern1Hero != null && tavern1Hero.Name.Contains ("Renewer")) || (tavern2Hero != null && tavern2Hero.Name.Contains ("Renewer")) || (tavern3Hero != null && tavern3Hero.Name.Contains ("Renewer")) || (tavern4Hero != null && tavern4Hero.Name.Contains ("Renewer")) || (tavern2_1Hero != null && tavern2_1Hero.Name.Contains ("Renewer")) || (tavern2_2Hero != null && tavern2_2Hero.Name.Contains ("Renewer")))) { alreadyPresent = true; }
+			if (!alreadyPresent) {
+				r = uniqueIndex;
 			}
 		}
 
@@ -223,9 +223,9 @@ public class TavernScript : MonoBehaviour {
 
 		if (r == 0) {
 			ho.Name = string.Empty;
-			int robo1 = PlayerData.Rand.Next (11);
-			int robo2 = PlayerData.Rand.Next (11);
-			switch (robo1) {
+			int firstNameIndex = PlayerData.Rand.Next (11);
+			int lastNameIndex = PlayerData.Rand.Next (11);
+			switch (firstNameIndex) {
 			case 0:
 				ho.Name += "Francis";
 				break;
@@ -260,7 +260,7 @@ public class TavernScript : MonoBehaviour {
 				ho.Name += "Gerard";
 				break;
 			}
-			switch (robo2) {
+			switch (lastNameIndex) {
 			case 0:
 				ho.Name += " the Hero";
 				break;
@@ -310,12 +310,12 @@ public class TavernScript : MonoBehaviour {
 			damagerate = 0.4f;
 			gemchance = 0.3f;
 
-			int rankQuote = PlayerData.Rand.Next (3);
-			if (rankQuote == 0) {
+			int quoteIndex = PlayerData.Rand.Next (3);
+			if (quoteIndex == 0) {
 				ho.quote = "\"My former liege was corrupt and without honour.  Now, I preserve justice in isolation.\"";
-			} else if (rankQuote == 1) {
+			} else if (quoteIndex == 1) {
 				ho.quote = "\"A knight has no honour without a master.  Perhaps you should be that master...\"";
-			} else if (rankQuote == 2) {
+			} else if (quoteIndex == 2) {
 				ho.quote = "\"I have little need for gold.  I need only to slay the enemies of the realm.\"";
 			}
 
@@ -323,9 +323,9 @@ public class TavernScript : MonoBehaviour {
 			ho.SpriteName = "KnightPortrait";
 		} else if (r == 1) {
 			ho.Name = string.Empty;
-			int robo1 = PlayerData.Rand.Next (10);
-			int robo2 = PlayerData.Rand.Next (10);
-			switch (robo1) {
+			int firstNameIndex = PlayerData.Rand.Next (10);
+			int lastNameIndex = PlayerData.Rand.Next (10);
+			switch (firstNameIndex) {
 			case 0:
 				ho.Name += "Snakgrag";
 				break;
@@ -357,7 +357,7 @@ public class TavernScript : MonoBehaviour {
 				ho.Name += "Thordream";
 				break;
 			}
-			switch (robo2) {
+			switch (lastNameIndex) {
 			case 0:
 				ho.Name += " Broadhelm";
 				break;
@@ -404,21 +404,21 @@ public class TavernScript : MonoBehaviour {
 			damagerate = 1.2f;
 			gemchance = 0.1f;
 
-			int rankQuote = PlayerData.Rand.Next (3);
-			if (rankQuote == 0) {
+			int quoteIndex = PlayerData.Rand.Next (3);
+			if (quoteIndex == 0) {
 				ho.quote = "\"The mines are dry.  Now, I battle for gold.\"";
-			} else if (rankQuote == 1) {
+			} else if (quoteIndex == 1) {
 				ho.quote = "\"Orcs and elves can all suckle on the dragon's burp!\"";
-			} else if (rankQuote == 2) {
+			} else if (quoteIndex == 2) {
 				ho.quote = "\"Coin for an axe - that is my family's way.\"";
 			}
 			ho.heroImage = Resources.Load<Sprite> ("HeroImages/DwarfPortrait");
 			ho.SpriteName = "DwarfPortrait";
 		} else if (r == 2) {
 			ho.Name = string.Empty;
-			int robo1 = PlayerData.Rand.Next (10);
-			int robo2 = PlayerData.Rand.Next (10);
-			switch (robo1) {
+			int firstNameIndex = PlayerData.Rand.Next (10);
+			int lastNameIndex = PlayerData.Rand.Next (10);
+			switch (firstNameIndex) {
 			case 0:
 				ho.Name += "Kali";
 				break;
@@ -450,7 +450,7 @@ public class TavernScript : MonoBehaviour {
 				ho.Name += "Wynnter";
 				break;
 			}
-			switch (robo2) {
+			switch (lastNameIndex) {
 			case 0:
 				ho.Name += " Valtoris";
 				break;
@@ -497,12 +497,12 @@ public class TavernScript : MonoBehaviour {
 			damagerate = 1.2f;
 			gemchance = 0.12f;
 
-			int rankQuote = PlayerData.Rand.Next (3);
-			if (rankQuote == 0) {
+			int quoteIndex = PlayerData.Rand.Next (3);
+			if (quoteIndex == 0) {
 				ho.quote = "\"A blight grows upon the land.  I must cure it!\"";
-			} else if (rankQuote == 1) {
+			} else if (quoteIndex == 1) {
 				ho.quote = "\"A sickness has taken my forest.  I shall do all I must to help.\"";
-			} else if (rankQuote == 2) {
+			} else if (quoteIndex == 2) {
 				ho.quote = "\"How foul a stench the dwarves here create...\"";
 			}
 
@@ -510,9 +510,9 @@ public class TavernScript : MonoBehaviour {
 			ho.SpriteName = "FemaleElfPortrat";
 		} else if (r == 3) {
 			ho.Name = string.Empty;
-			int robo1 = PlayerData.Rand.Next (10);
-			int robo2 = PlayerData.Rand.Next (10);
-			switch (robo1) {
+			int firstNameIndex = PlayerData.Rand.Next (10);
+			int lastNameIndex = PlayerData.Rand.Next (10);
+			switch (firstNameIndex) {
 			case 0:
 				ho.Name += "Lilliana";
 				break;
@@ -544,7 +544,7 @@ public class TavernScript : MonoBehaviour {
 				ho.Name += "Simona";
 				break;
 			}
-			switch (robo2) {
+			switch (lastNameIndex) {
 			case 0:
 				ho.Name += " Scarface";
 				break;
@@ -591,12 +591,12 @@ public class TavernScript : MonoBehaviour {
 			damagerate = 1.5f;
 			gemchance = 0.075f;
 
-			int rankQuote = PlayerData.Rand.Next (3);
-			if (rankQuote == 0) {
+			int quoteIndex = PlayerData.Rand.Next (3);
+			if (quoteIndex == 0) {
 				ho.quote = "\"...\"";
-			} else if (rankQuote == 1) {
+			} else if (quoteIndex == 1) {
 				ho.quote = "\"A coin stolen is a coin earned.\"";
-			} else if (rankQuote == 2) {
+			} else if (quoteIndex == 2) {
 				ho.quote = "\"Must we venture out during the day?  The night does loosen the coinpurse so...\"";
 			}
 
@@ -604,8 +604,8 @@ public class TavernScript : MonoBehaviour {
 			ho.SpriteName = "FemaleRoguePortrait";
 		} else if (r == 4) {
 			ho.Name = string.Empty;
-			int robo1 = PlayerData.Rand.Next (10);
-			switch (robo1) {
+			int firstNameIndex = PlayerData.Rand.Next (10);
+			switch (firstNameIndex) {
 			case 0:
 				ho.Name += "Justrum";
 				break;
@@ -652,12 +652,12 @@ public class TavernScript : MonoBehaviour {
 			damagerate = 1.65f;
 			gemchance = 0.2f;
 
-			int rankQuote = PlayerData.Rand.Next (3);
-			if (rankQuote == 0) {
+			int quoteIndex = PlayerData.Rand.Next (3);
+			if (quoteIndex == 0) {
 				ho.quote = "\"Vas Flam Hur!\"";
-			} else if (rankQuote == 1) {
+			} else if (quoteIndex == 1) {
 				ho.quote = "\"The knowledge of the ancients awaits us.  Let us seek it!\"";
-			} else if (rankQuote == 2) {
+			} else if (quoteIndex == 2) {
 				ho.quote = "\"I am old, but there is great power in these bones.\"";
 			}
 			ho.heroImage = Resources.Load<Sprite> ("HeroImages/MagePortrait");
@@ -665,9 +665,9 @@ public class TavernScript : MonoBehaviour {
 
 		} else if (r == 100) {
 			ho.Name = string.Empty;
-			int robo1 = PlayerData.Rand.Next (10);
-			int robo2 = PlayerData.Rand.Next (10);
-			switch (robo1) {
+			int firstNameIndex = PlayerData.Rand.Next (10);
+			int lastNameIndex = PlayerData.Rand.Next (10);
+			switch (firstNameIndex) {
 			case 0:
 				ho.Name += "Toshio";
 				break;
@@ -699,7 +699,7 @@ public class TavernScript : MonoBehaviour {
 				ho.Name += "Takumi";
 				break;
 			}
-			switch (robo2) {
+			switch (lastNameIndex) {
 			case 0:
 				ho.Name += " Kunichika";
 				break;
@@ -746,12 +746,12 @@ public class TavernScript : MonoBehaviour {
 			damagerate = 0.5f;
 			gemchance = 0.1f;
 
-			int rankQuote = PlayerData.Rand.Next (3);
-			if (rankQuote == 0) {
+			int quoteIndex = PlayerData.Rand.Next (3);
+			if (quoteIndex == 0) {
 				ho.quote = "\"I hear and I forget.  I see and I remember.  I do and I understand.\"";
-			} else if (rankQuote == 1) {
+			} else if (quoteIndex == 1) {
 				ho.quote = "\"Train equally the mind and body.\"";
-			} else if (rankQuote == 2) {
+			} else if (quoteIndex == 2) {
 				ho.quote = "\"That which is benevolent is invincible.\"";
 			}
 			ho.heroImage = Resources.Load<Sprite> ("HeroImages/MonkHero");
@@ -1015,18 +1015,18 @@ public class TavernScript : MonoBehaviour {
 
             GameObject newQuest1 = (GameObject)(Instantiate(Resources.Load("TavernQuestPrefab")));
             newQuest1.transform.SetParent(gameObject.transform.Find("questPanel1"), false);
-            _tqs1 = newQuest1.transform.GetComponent<TavernQuestScript>();
+            tavernQuestScript1 = newQuest1.transform.GetComponent<TavernQuestScript>();
             GameObject newQuest2 = (GameObject)(Instantiate(Resources.Load("TavernQuestPrefab")));
             newQuest2.transform.SetParent(gameObject.transform.Find("questPanel2"), false);
-            _tqs2 = newQuest2.transform.GetComponent<TavernQuestScript>();
+            tavernQuestScript2 = newQuest2.transform.GetComponent<TavernQuestScript>();
             if (Quest3Unlocked == true)
             {
                 GameObject newQuest3 = (GameObject)(Instantiate(Resources.Load("TavernQuestPrefab")));
                 newQuest3.transform.SetParent(gameObject.transform.Find("questPanel3"), false);
-                _tqs3 = newQuest3.transform.GetComponent<TavernQuestScript>();
+                tavernQuestScript3 = newQuest3.transform.GetComponent<TavernQuestScript>();
                 GameObject newQuest4 = (GameObject)(Instantiate(Resources.Load("TavernQuestPrefab")));
                 newQuest4.transform.SetParent(gameObject.transform.Find("questPanel4"), false);
-                _tqs4 = newQuest4.transform.GetComponent<TavernQuestScript>();
+                tavernQuestScript4 = newQuest4.transform.GetComponent<TavernQuestScript>();
 			}
 
 		} else if (tNumber == 2) {
@@ -1063,10 +1063,10 @@ public class TavernScript : MonoBehaviour {
 
             GameObject newQuest1 = (GameObject)(Instantiate(Resources.Load("TavernQuestPrefab")));
             newQuest1.transform.SetParent(gameObject.transform.Find("questPanel21"), false);
-            _tqs21 = newQuest1.transform.GetComponent<TavernQuestScript>();
+            tavernQuestScript2_1 = newQuest1.transform.GetComponent<TavernQuestScript>();
             GameObject newQuest2 = (GameObject)(Instantiate(Resources.Load("TavernQuestPrefab")));
             newQuest2.transform.SetParent(gameObject.transform.Find("questPanel22"), false);
-            _tqs22 = newQuest2.transform.GetComponent<TavernQuestScript>();
+            tavernQuestScript2_2 = newQuest2.transform.GetComponent<TavernQuestScript>();
 		}
 		PlayerData.ShowBigText ("New Quests Posted!");
 	}
@@ -1179,29 +1179,29 @@ public class TavernScript : MonoBehaviour {
 				if (secondsToTQuestUpdate <= 0f)
 				{
 					tQuestsUpdated = true;
-					if (_tqs1 != null) {
-						tavern1Quest = _tqs1.questScript;
+					if (tavernQuestScript1 != null) {
+						tavern1Quest = tavernQuestScript1.questScript;
                         tavern1Quest.tavernIndex = 1;
                     }
-					if (_tqs2 != null) {
-						tavern2Quest = _tqs2.questScript;
+					if (tavernQuestScript2 != null) {
+						tavern2Quest = tavernQuestScript2.questScript;
                         tavern2Quest.tavernIndex = 2;
                     }
-					if (_tqs3 != null) {
-						tavern3Quest = _tqs3.questScript;
+					if (tavernQuestScript3 != null) {
+						tavern3Quest = tavernQuestScript3.questScript;
                         tavern3Quest.tavernIndex = 3;
                     }
-					if (_tqs4 != null) {
-						tavern4Quest = _tqs4.questScript;
+					if (tavernQuestScript4 != null) {
+						tavern4Quest = tavernQuestScript4.questScript;
                         tavern4Quest.tavernIndex = 4;
                     }
-					if (_tqs21 != null) {
-						tavern2_1Quest = _tqs21.questScript;
+					if (tavernQuestScript2_1 != null) {
+						tavern2_1Quest = tavernQuestScript2_1.questScript;
                         tavern2_1Quest.tavernIndex = 5;
                         tavern2_1Quest.town2Quest = true;
                     }
-					if (_tqs22 != null) {
-						tavern2_2Quest = _tqs22.questScript;
+					if (tavernQuestScript2_2 != null) {
+						tavern2_2Quest = tavernQuestScript2_2.questScript;
                         tavern2_2Quest.tavernIndex = 6;
                         tavern2_2Quest.town2Quest = true;
                     }
