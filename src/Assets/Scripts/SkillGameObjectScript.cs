@@ -63,7 +63,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
             }
             this.gameObject.transform.GetComponent<Image>().sprite = gemSprite;
         }
-        else if (sID == 5)
+        else if (sID == SkillScript.SKILL_BOOST)
         {
             if (boostSprite == null)
             {
@@ -71,7 +71,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
             }
             this.gameObject.transform.GetComponent<Image>().sprite = boostSprite;
         }
-        else if (sID == 1)
+        else if (sID == SkillScript.SKILL_RAGE)
         {
             if (rageSprite == null)
             {
@@ -79,7 +79,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
             }
             this.gameObject.transform.GetComponent<Image>().sprite = rageSprite;
         }
-        else if (sID == 2)
+        else if (sID == SkillScript.SKILL_REGEN)
         {
             if (regenSprite == null)
             {
@@ -87,7 +87,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
             }
             this.gameObject.transform.GetComponent<Image>().sprite = regenSprite;
         }
-        else if (sID == 3)
+        else if (sID == SkillScript.SKILL_SHIELDS)
         {
             if (shieldSprite == null)
             {
@@ -95,7 +95,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
             }
             this.gameObject.transform.GetComponent<Image>().sprite = shieldSprite;
         }
-        else if (sID == 4)
+        else if (sID == SkillScript.SKILL_TREASURE)
         {
             if (treasureSprite == null)
             {
@@ -103,7 +103,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
             }
             this.gameObject.transform.GetComponent<Image>().sprite = treasureSprite;
         }
-        else if (sID == 6)
+        else if (sID == SkillScript.SKILL_CAT)
         {
             if (catSprite == null)
             {
@@ -111,7 +111,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
             }
             this.gameObject.transform.GetComponent<Image>().sprite = catSprite;
         }
-        else if (sID == 9)
+        else if (sID == SkillScript.SKILL_PACK)
         {
             if (packSprite == null)
             {
@@ -119,7 +119,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
             }
             this.gameObject.transform.GetComponent<Image>().sprite = packSprite;
         }
-        else if (sID == 7)
+        else if (sID == SkillScript.SKILL_SMOKE)
         {
             if (smokeSprite == null)
             {
@@ -221,7 +221,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
                 PlayerData.gemsCollectedLifetime++;
                 PlayerData.ShowBigText("Daily Gems Collected: " + PlayerData.gemsCollectedToday + "/" + 10);
             }
-            else if (sID == 5)
+            else if (sID == SkillScript.SKILL_BOOST)
             {
                 float skillStrengthMod = skillStrength;
 
@@ -237,7 +237,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
 
                 PlayerData.AddBoost(45f, skillStrengthMod);
             }
-            else if(sID == 2)
+            else if(sID == SkillScript.SKILL_REGEN)
             {
                 foreach (HeroObject h in GuildHallScript.HeroList())
                 {
@@ -246,36 +246,36 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
                     {
                         if(!perfectClick)
                         {
-                            h.AddEffect(2, 30, (int)skillStrength);
+                            h.AddEffect(SkillScript.SKILL_REGEN, 30, (int)skillStrength);
                         }
 
                         if(perfectClick)
                         {
-                            h.AddEffect(2, 30, (int)skillStrength*2);
+                            h.AddEffect(SkillScript.SKILL_REGEN, 30, (int)skillStrength*2);
                         }
                     }
                 }
             }
-            else if(sID == 1)
+            else if(sID == SkillScript.SKILL_RAGE)
             {
                 if(skillOwner.IsAlive() == true)
                 {
          
-                    skillOwner.AddEffect(1, 45, (int)skillStrength);
+                    skillOwner.AddEffect(SkillScript.SKILL_RAGE, 45, (int)skillStrength);
                     if (skillOwner.heroLevel.IsGreaterThanOrEqualTo(20d))
                     {
 
-                        skillOwner.AddEffect(1, 45, (int)skillStrength);
+                        skillOwner.AddEffect(SkillScript.SKILL_RAGE, 45, (int)skillStrength);
                     }
                     if (perfectClick)
                     {
-                        skillOwner.AddEffect(1, 45, (int)skillStrength);
+                        skillOwner.AddEffect(SkillScript.SKILL_RAGE, 45, (int)skillStrength);
                        
                     }
                     skillOwner.SetEffectIcon();
                 }
             }
-            else if (sID == 4)
+            else if (sID == SkillScript.SKILL_TREASURE)
             {
                 PlayerData.AddGold(new IdleNumber((int)this.skillStrength));
                 if (skillOwner.heroLevel.IsGreaterThanOrEqualTo(20d))
@@ -288,27 +288,27 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
                 }
 
             }
-            else if (sID == 3)
+            else if (sID == SkillScript.SKILL_SHIELDS)
             {
                 foreach (HeroObject h in GuildHallScript.HeroList())
                 {
 
                     if (h.IsAlive() == true)
                     {
-                        h.AddEffect(3, 30, (int)skillStrength);
+                        h.AddEffect(SkillScript.SKILL_SHIELDS, 30, (int)skillStrength);
                         if(skillOwner.heroLevel.IsGreaterThanOrEqualTo(20d))
                         {
-                            h.AddEffect(3, 30, (int)skillStrength/2);
+                            h.AddEffect(SkillScript.SKILL_SHIELDS, 30, (int)skillStrength/2);
                         }
                         if (perfectClick == true)
                         {
-                            h.AddEffect(3, 30, (int)skillStrength);
+                            h.AddEffect(SkillScript.SKILL_SHIELDS, 30, (int)skillStrength);
                         }
                         h.SetEffectIcon();
                     }
                 }
             }
-            else if (sID == 6)
+            else if (sID == SkillScript.SKILL_CAT)
             {
                 if (skillOwner.IsAlive() == true)
                 {
@@ -327,7 +327,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
                     }
                 }
             }
-            else if (sID == 9)
+            else if (sID == SkillScript.SKILL_PACK)
             {
                 if (skillOwner.IsAlive() == true)
                 {
@@ -339,7 +339,7 @@ public class SkillGameObjectScript : MonoBehaviour,  IPointerEnterHandler {
                     }
                 }
             }
-            else if (sID == 7)
+            else if (sID == SkillScript.SKILL_SMOKE)
             {
                 if (skillOwner.IsAlive() == true)
                 {
