@@ -136,10 +136,10 @@ public class SkillScript : MonoBehaviour
                 else
                 {
                     int rgeAmt = (int)((10 + (Math.Pow(skillOwner.Strength().toDouble(), 0.1) / 2)) * 12);
-                    skillOwner.AddEffect(1, 45f, rgeAmt);
+                    skillOwner.AddEffect(SKILL_RAGE, 45f, rgeAmt);
                     if (skillOwner.heroLevel.IsGreaterThanOrEqualTo(20))
                     {
-                        skillOwner.AddEffect(1, 45f, rgeAmt);
+                        skillOwner.AddEffect(SKILL_RAGE, 45f, rgeAmt);
                     }
                     skillOwner.SetEffectIcon();
                 }
@@ -187,7 +187,7 @@ public class SkillScript : MonoBehaviour
                         }
                         else
                         {
-                            ho.AddEffect(2, 30f, rgnAmt);
+                            ho.AddEffect(SKILL_REGEN, 30f, rgnAmt);
                         }
                     }
                 }
@@ -216,10 +216,10 @@ public class SkillScript : MonoBehaviour
                     {
                         if (ho.IsAlive())
                         {
-                            ho.AddEffect(3, 30f, shdAmt);
+                            ho.AddEffect(SKILL_SHIELDS, 30f, shdAmt);
                             if (skillOwner.heroLevel.IsGreaterThanOrEqualTo(20))
                             {
-                                ho.AddEffect(3, 30f, shdAmt / 2);
+                                ho.AddEffect(SKILL_SHIELDS, 30f, shdAmt / 2);
                             }
 
                             ho.SetEffectIcon();
@@ -428,7 +428,7 @@ public class SkillScript : MonoBehaviour
                         HeroObject tempHero = GuildHallScript.HeroList()[i];
                         if (tempHero.IsAlive())
                         {
-                            tempHero.HealHero(new IdleNumber((double)((Mathf.Pow(qs.Tier, 4) + qs.questLevel) * drainMod)));
+                            tempHero.HealHero(new IdleNumber((Mathf.Pow(qs.Tier, 4) + qs.questLevel) * drainMod));
                             if (skillOwner.heroLevel.IsGreaterThanOrEqualTo(20))
                             {
                                 if (tempHero.location.Contains("Quest") && tempHero.currentQuest != null)
