@@ -76,28 +76,28 @@ public class HeroObject : MonoBehaviour {
 		}
 
 		public float RegenAmount(){
-			if (skill == 2) {
+			if (skill == SkillScript.SKILL_REGEN) {
 				return skillLevel;
 			}
 			return 0;
 		}
 
 		public float BoostAmount(){
-			if (skill == 1) {
+			if (skill == SkillScript.SKILL_RAGE) {
 				return skillLevel/100f;
 			}
 			return 0;
 		}
 
 		public int ShieldAmount(){
-			if (skill == 3) {
+			if (skill == SkillScript.SKILL_SHIELDS) {
 				return skillLevel;
 			}
 			return 0;
 		}
 
 		public float GoldBonusModifier(){
-			if (skill == 4) {
+			if (skill == SkillScript.SKILL_TREASURE) {
 				if (skillLevel < 20) {
 					return 1.0f;
 				} else {
@@ -186,7 +186,7 @@ public class HeroObject : MonoBehaviour {
 		if (effectText == null) {
 			effectText = gameObject.transform.Find("effectImage").transform.Find("Text").transform.GetComponent<Text>();
 		}
-		if (skillNum == 1) {  //rage - power boost
+		if (skillNum == SkillScript.SKILL_RAGE) {  //rage - power boost
 			float boost = 1.0f;
 			float maxTimeRemaining = 0;
 			foreach (effect e in this.effects) {
@@ -197,7 +197,7 @@ public class HeroObject : MonoBehaviour {
 			}
 			boost = ((int)(boost*10))/10.0f;
 			effectText.text = "x" + boost + "\n" + QuestScript.FormatTime(maxTimeRemaining);
-		} else if (skillNum == 3) {  // shields
+		} else if (skillNum == SkillScript.SKILL_SHIELDS) {  // shields
 			float boost = 0.0f;
 			float maxTimeRemaining = 0;
 			foreach (effect e in this.effects) {
@@ -227,7 +227,7 @@ public class HeroObject : MonoBehaviour {
 			GameObject skillButton = (GameObject) Instantiate(Resources.Load("SkillButtonPrefab"));
 			SkillScript skillScript = skillButton.transform.GetComponent<SkillScript>();
 			skillScript.skillButton = skillButton;
-			skillScript.SetSkill(3, this);
+			skillScript.SetSkill(SkillScript.SKILL_SHIELDS, this);
 			skillScript.skillButton.transform.GetComponent<Image>().sprite = Resources.Load<Sprite>(@"Skills\ShieldSkill");
 			skillScript.skillButton.transform.SetParent(GameObject.Find("SkillPanel").transform.Find("Panel").transform, false);
 			this.skill = skillScript;
@@ -235,7 +235,7 @@ public class HeroObject : MonoBehaviour {
 			GameObject skillButton = (GameObject) Instantiate(Resources.Load("SkillButtonPrefab"));
 			SkillScript skillScript = skillButton.transform.GetComponent<SkillScript>();
 			skillScript.skillButton = skillButton;
-			skillScript.SetSkill(1, this);
+			skillScript.SetSkill(SkillScript.SKILL_RAGE, this);
 			skillScript.skillButton.transform.GetComponent<Image>().sprite = Resources.Load<Sprite>(@"Skills\RageSkill");
 			skillScript.skillButton.transform.SetParent(GameObject.Find("SkillPanel").transform.Find("Panel").transform, false);
 			this.skill = skillScript;
@@ -243,7 +243,7 @@ public class HeroObject : MonoBehaviour {
 			GameObject skillButton = (GameObject) Instantiate(Resources.Load("SkillButtonPrefab"));
 			SkillScript skillScript = skillButton.transform.GetComponent<SkillScript>();
 			skillScript.skillButton = skillButton;
-			skillScript.SetSkill(2, this);
+			skillScript.SetSkill(SkillScript.SKILL_REGEN, this);
 			skillScript.skillButton.transform.GetComponent<Image>().sprite = Resources.Load<Sprite>(@"Skills\RegenSkill");
 			skillScript.skillButton.transform.SetParent(GameObject.Find("SkillPanel").transform.Find("Panel").transform, false);
 			this.skill = skillScript;
@@ -251,7 +251,7 @@ public class HeroObject : MonoBehaviour {
 			GameObject skillButton = (GameObject) Instantiate(Resources.Load("SkillButtonPrefab"));
 			SkillScript skillScript = skillButton.transform.GetComponent<SkillScript>();
 			skillScript.skillButton = skillButton;
-			skillScript.SetSkill(4, this);
+			skillScript.SetSkill(SkillScript.SKILL_TREASURE, this);
 			skillScript.skillButton.transform.GetComponent<Image>().sprite = Resources.Load<Sprite>(@"Skills\TreasureSkill");
 			skillScript.skillButton.transform.SetParent(GameObject.Find("SkillPanel").transform.Find("Panel").transform, false);
 			this.skill = skillScript;
@@ -259,7 +259,7 @@ public class HeroObject : MonoBehaviour {
 			GameObject skillButton = (GameObject) Instantiate(Resources.Load("SkillButtonPrefab"));
 			SkillScript skillScript = skillButton.transform.GetComponent<SkillScript>();
 			skillScript.skillButton = skillButton;
-			skillScript.SetSkill(5, this);
+			skillScript.SetSkill(SkillScript.SKILL_BOOST, this);
 			skillScript.skillButton.transform.GetComponent<Image>().sprite = Resources.Load<Sprite>(@"Skills\LightningSkill");
 			skillScript.skillButton.transform.SetParent(GameObject.Find("SkillPanel").transform.Find("Panel").transform, false);
 			this.skill = skillScript;
@@ -267,7 +267,7 @@ public class HeroObject : MonoBehaviour {
 			GameObject skillButton = (GameObject) Instantiate(Resources.Load("SkillButtonPrefab"));
 			SkillScript skillScript = skillButton.transform.GetComponent<SkillScript>();
 			skillScript.skillButton = skillButton;
-			skillScript.SetSkill(1, this);
+			skillScript.SetSkill(SkillScript.SKILL_RAGE, this);
 			skillScript.skillButton.transform.GetComponent<Image>().sprite = Resources.Load<Sprite>(@"Skills\RageSkill");
 			skillScript.skillButton.transform.SetParent(GameObject.Find("SkillPanel").transform.Find("Panel").transform, false);
 			this.skill = skillScript;
@@ -275,7 +275,7 @@ public class HeroObject : MonoBehaviour {
 			GameObject skillButton = (GameObject) Instantiate(Resources.Load("SkillButtonPrefab"));
 			SkillScript skillScript = skillButton.transform.GetComponent<SkillScript>();
 			skillScript.skillButton = skillButton;
-			skillScript.SetSkill(6, this);
+			skillScript.SetSkill(SkillScript.SKILL_CAT, this);
 			skillScript.skillButton.transform.GetComponent<Image>().sprite = Resources.Load<Sprite>(@"Skills\CatSkill");
 			skillScript.skillButton.transform.SetParent(GameObject.Find("SkillPanel").transform.Find("Panel").transform, false);
 			this.skill = skillScript;
@@ -283,7 +283,7 @@ public class HeroObject : MonoBehaviour {
 			GameObject skillButton = (GameObject) Instantiate(Resources.Load("SkillButtonPrefab"));
 			SkillScript skillScript = skillButton.transform.GetComponent<SkillScript>();
 			skillScript.skillButton = skillButton;
-            skillScript.SetSkill(7, this);
+            skillScript.SetSkill(SkillScript.SKILL_SMOKE, this);
 			skillScript.skillButton.transform.GetComponent<Image>().sprite = Resources.Load<Sprite>(@"Skills\SmokeSkill");
 			skillScript.skillButton.transform.SetParent(GameObject.Find("SkillPanel").transform.Find("Panel").transform, false);
 			this.skill = skillScript;
@@ -291,7 +291,7 @@ public class HeroObject : MonoBehaviour {
 			GameObject skillButton = (GameObject) Instantiate(Resources.Load("SkillButtonPrefab"));
 			SkillScript skillScript = skillButton.transform.GetComponent<SkillScript>();
 			skillScript.skillButton = skillButton;
-            skillScript.SetSkill(8, this);
+            skillScript.SetSkill(SkillScript.SKILL_DRAIN, this);
 			skillScript.skillButton.transform.GetComponent<Image>().sprite = Resources.Load<Sprite>(@"Skills\DrainSkill");
 			skillScript.skillButton.transform.SetParent(GameObject.Find("SkillPanel").transform.Find("Panel").transform, false);
 			this.skill = skillScript;
@@ -299,7 +299,7 @@ public class HeroObject : MonoBehaviour {
 			GameObject skillButton = (GameObject) Instantiate(Resources.Load("SkillButtonPrefab"));
 			SkillScript skillScript = skillButton.transform.GetComponent<SkillScript>();
 			skillScript.skillButton = skillButton;
-  			skillScript.SetSkill(9, this);
+  			skillScript.SetSkill(SkillScript.SKILL_PACK, this);
 			skillScript.skillButton.transform.GetComponent<Image>().sprite = Resources.Load<Sprite>(@"Skills\PackSkill");
 			skillScript.skillButton.transform.SetParent(GameObject.Find("SkillPanel").transform.Find("Panel").transform, false);
 			this.skill = skillScript;
@@ -512,13 +512,13 @@ public class HeroObject : MonoBehaviour {
 					newSkillId = e.SkillType();
 				}
 			}
-			if (newSkillId == 1) {
+			if (newSkillId == SkillScript.SKILL_RAGE) {
 				gameObject.transform.Find("effectImage").transform.GetComponent<Image>().sprite = Resources.Load<Sprite>(@"Skills\RageSkill");
 				gameObject.transform.Find("effectImage").transform.GetComponent<Image>().color = new Color(1, 1, 1, (float)0.7);
-			} else if (newSkillId == 2) {
+			} else if (newSkillId == SkillScript.SKILL_REGEN) {
 				gameObject.transform.Find("effectImage").transform.GetComponent<Image>().sprite = Resources.Load<Sprite>(@"Skills\RegenSkill");
 				gameObject.transform.Find("effectImage").transform.GetComponent<Image>().color = new Color(1, 1, 1, (float)0.7);
-			} else if (newSkillId == 3) {
+			} else if (newSkillId == SkillScript.SKILL_SHIELDS) {
 				gameObject.transform.Find("effectImage").transform.GetComponent<Image>().sprite = Resources.Load<Sprite>(@"Skills\ShieldSkill");
 				gameObject.transform.Find("effectImage").transform.GetComponent<Image>().color = new Color(1, 1, 1, (float)0.7);
 			}
