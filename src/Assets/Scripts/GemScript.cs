@@ -310,7 +310,7 @@ public class GemScript : MonoBehaviour {
 
             else if (sourceName == "blacksmithItem") {
                 if (BlacksmithScript.secondsToFinishUpgrade > 5) {
-                    gemsNeeded = Mathf.Max(gemsNeeded = (int)(BlacksmithScript.secondsToFinishUpgrade / (20 * 60)), 3);
+                    gemsNeeded = Mathf.Max((int)(BlacksmithScript.secondsToFinishUpgrade / (20 * 60)), 3);
                     displayText = "Complete this item upgrade for " + gemsNeeded + " gems?";
                 }
                 else {
