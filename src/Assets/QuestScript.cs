@@ -2767,14 +2767,14 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
 
     public void UpdateLevelText()
     {
-        int zz = qSegmentIndex - 2;
+        int enemyNumber = qSegmentIndex - 2;
         if (travelRemoved)
         {
-            zz += 1;
+            enemyNumber += 1;
         }
-        if (zz < 1)
+        if (enemyNumber < 1)
         {
-            zz = 1;
+            enemyNumber = 1;
         }
 
         if (TextCount == null)
@@ -2782,7 +2782,7 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
             TextCount = gameObject.transform.Find("textCount").transform.GetComponent<Text>();
         }
 
-        TextCount.text = questLevel + "." + zz;
+        TextCount.text = questLevel + "." + enemyNumber;
     }
 
     private void Start()
