@@ -317,10 +317,10 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
             return;
         }
         SoundEffects.PlayOpenThing();
-        GameObject galleryPopupObj = (GameObject)Instantiate(Resources.Load("QuestPopupPrefab"));
-        galleryPopupObj.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);
-        galleryPopupObj.transform.localPosition = new Vector2(0, 0);
-        QuestPopupScript script = galleryPopupObj.transform.GetComponent<QuestPopupScript>();
+        GameObject popupObj = (GameObject)Instantiate(Resources.Load("QuestPopupPrefab"));
+        popupObj.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);
+        popupObj.transform.localPosition = new Vector2(0, 0);
+        QuestPopupScript script = popupObj.transform.GetComponent<QuestPopupScript>();
         script.SetData(this.gameObject, null, -1);
         QuestPopupScript.PopupOpen = true;
     }
