@@ -370,8 +370,7 @@ public class TavernQuestScript : MonoBehaviour {
     return Resources.Load < Sprite > ("BossQuestImages/BossBear");
   }
   public static void SetEnemyImage(GameObject prefab, QuestScript questScript) {
-    string groupNameFixed = questScript.GroupName;
-    questScript.enemyImage = enemyImage(groupNameFixed);
+    questScript.enemyImage = enemyImage(questScript.GroupName);
     prefab.transform.Find("enemyImage").transform.GetComponent < Image > ().sprite = questScript.enemyImage;
     if ((questScript.qSegments != null) && (questScript.qSegments[questScript.qSegmentIndex].dpsMin.toDouble() > 0)) {
       int numSegmentsWithDamageChance = 0;
@@ -417,7 +416,6 @@ public class TavernQuestScript : MonoBehaviour {
     }
   }
   public static List < GameObject > TavernQuestList() {
-    List < GameObject > tavQuestList = Resources.FindObjectsOfTypeAll < GameObject > ().Where(obj => obj.name == "QuestPrefab(Clone)").ToList();
-    return tavQuestList;
+    return Resources.FindObjectsOfTypeAll < GameObject > ().Where(obj => obj.name == "QuestPrefab(Clone)").ToList();
   }
 }
