@@ -383,7 +383,6 @@ public class TavernQuestScript : MonoBehaviour {
   }
   public void SetQuest(int tIndex, int qLevel) {
     if (tIndex == 2 && qLevel > 4) qLevel = 4;
-    int qLevelFixed = Mathf.Max(qLevel, 1);
     questPrefab = (GameObject) GameObject.Instantiate(Resources.Load("QuestPrefab"));
     questScript = questPrefab.GetComponent < QuestScript > ();
     if (PlayerData.firstLoad) {
