@@ -317,10 +317,10 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
             return;
         }
         SoundEffects.PlayOpenThing();
-        GameObject galleryPopupObj = (GameObject)Instantiate(Resources.Load("QuestPopupPrefab"));
-        galleryPopupObj.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);
-        galleryPopupObj.transform.localPosition = new Vector2(0, 0);
-        QuestPopupScript script = galleryPopupObj.transform.GetComponent<QuestPopupScript>();
+        GameObject popupObj = (GameObject)Instantiate(Resources.Load("QuestPopupPrefab"));
+        popupObj.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);
+        popupObj.transform.localPosition = new Vector2(0, 0);
+        QuestPopupScript script = popupObj.transform.GetComponent<QuestPopupScript>();
         script.SetData(this.gameObject, null, -1);
         QuestPopupScript.PopupOpen = true;
     }
@@ -2767,14 +2767,14 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
 
     public void UpdateLevelText()
     {
-        int zz = qSegmentIndex - 2;
+        int enemyNumber = qSegmentIndex - 2;
         if (travelRemoved)
         {
-            zz += 1;
+            enemyNumber += 1;
         }
-        if (zz < 1)
+        if (enemyNumber < 1)
         {
-            zz = 1;
+            enemyNumber = 1;
         }
 
         if (TextCount == null)
@@ -2782,7 +2782,7 @@ public class QuestScript : MonoBehaviour, IPointerEnterHandler
             TextCount = gameObject.transform.Find("textCount").transform.GetComponent<Text>();
         }
 
-        TextCount.text = questLevel + "." + zz;
+        TextCount.text = questLevel + "." + enemyNumber;
     }
 
     private void Start()

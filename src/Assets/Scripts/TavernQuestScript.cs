@@ -370,8 +370,7 @@ public class TavernQuestScript : MonoBehaviour {
     return Resources.Load < Sprite > ("BossQuestImages/BossBear");
   }
   public static void SetEnemyImage(GameObject prefab, QuestScript questScript) {
-    string groupNameFixed = questScript.GroupName;
-    questScript.enemyImage = enemyImage(groupNameFixed);
+    questScript.enemyImage = enemyImage(questScript.GroupName);
     prefab.transform.Find("enemyImage").transform.GetComponent < Image > ().sprite = questScript.enemyImage;
     if ((questScript.qSegments != null) && (questScript.qSegments[questScript.qSegmentIndex].dpsMin.toDouble() > 0)) {
       int numSegmentsWithDamageChance = 0;
@@ -384,7 +383,6 @@ public class TavernQuestScript : MonoBehaviour {
   }
   public void SetQuest(int tIndex, int qLevel) {
     if (tIndex == 2 && qLevel > 4) qLevel = 4;
-    int qLevelFixed = Mathf.Max(qLevel, 1);
     questPrefab = (GameObject) GameObject.Instantiate(Resources.Load("QuestPrefab"));
     questScript = questPrefab.GetComponent < QuestScript > ();
     if (PlayerData.firstLoad) {
@@ -417,7 +415,6 @@ public class TavernQuestScript : MonoBehaviour {
     }
   }
   public static List < GameObject > TavernQuestList() {
-    List < GameObject > tavQuestList = Resources.FindObjectsOfTypeAll < GameObject > ().Where(obj => obj.name == "QuestPrefab(Clone)").ToList();
-    return tavQuestList;
+    return Resources.FindObjectsOfTypeAll < GameObject > ().Where(obj => obj.name == "QuestPrefab(Clone)").ToList();
   }
 }
