@@ -12,19 +12,19 @@ public class OptionsScript : MonoBehaviour
 	{
 		PopupOpen = true;
 		SoundEffects.PlayOpenThing();
-		GameObject optionsButton = (GameObject)Instantiate(Resources.Load("OptionsPrefab"));
-		optionsButton.transform.SetParent((GameObject.Find("MainGameCanvas").transform), false);
+		GameObject optionsPopup = (GameObject)Instantiate(Resources.Load("OptionsPrefab"));
+		optionsPopup.transform.SetParent((GameObject.Find("MainGameCanvas").transform), false);
 		if (MusicOn == false)
 		{
-			optionsButton.transform.Find("Text (4)").GetComponent<Text>().text = "Music: Off";
+			optionsPopup.transform.Find("Text (4)").GetComponent<Text>().text = "Music: Off";
 		}
 		if (SoundEffectsOn == false)
 		{
-			optionsButton.transform.Find("Text (5)").GetComponent<Text>().text = "Sound Effects: Off";
+			optionsPopup.transform.Find("Text (5)").GetComponent<Text>().text = "Sound Effects: Off";
 		}
 		if (SkillGameDisabled)
 		{
-			optionsButton.transform.Find("SkillGameText").GetComponent<Text>().text = "Skill Game: Disabled";
+			optionsPopup.transform.Find("SkillGameText").GetComponent<Text>().text = "Skill Game: Disabled";
 		}
 	}
 
