@@ -318,12 +318,12 @@ public class IdleNumber
 
     public bool SubtractNumber(IdleNumber num)
     {
-        double subtractDouble = toDouble();
-        double selfDouble = num.toDouble();
+        double selfDouble = toDouble();
+        double subtractDouble = num.toDouble();
 
-        if (selfDouble <= subtractDouble)
+        if (subtractDouble <= selfDouble)
         {
-            setFromDouble(subtractDouble - selfDouble);
+            setFromDouble(selfDouble - subtractDouble);
             return true;
         }
         return false;
