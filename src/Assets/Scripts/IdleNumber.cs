@@ -109,8 +109,7 @@ public class IdleNumber
 
     public string StringVersionB()
     {
-        string returnString = threeDigitValues[threeDigitValues.Count - 1] + threeDigitDesignator(threeDigitValues.Count - 1);
-        return returnString;
+        return threeDigitValues[threeDigitValues.Count - 1] + threeDigitDesignator(threeDigitValues.Count - 1);
     }
 
     string threeDigitDesignator(int threeDigitCount)
@@ -267,14 +266,12 @@ public class IdleNumber
 
     public void MultiplyBy(float f)
     {
-        double d = toDouble() * f;
-        setFromDouble(d);
+        setFromDouble(toDouble() * f);
     }
 
     public void MultiplyBy(IdleNumber num)
     {
-        double d = toDouble() * num.toDouble();
-        setFromDouble(d);
+        setFromDouble(toDouble() * num.toDouble());
     }
 
     public void setFromDouble(double d)
