@@ -99,7 +99,7 @@ public class PlayerData : MonoBehaviour {
 
     public static IAGSaveData localSaveData;
 
-    private static GameObject bigTextPrefab = null;
+    private static GameObject bigTextObject = null;
 
     public static bool gettingGems = false;
 
@@ -2652,8 +2652,8 @@ public class PlayerData : MonoBehaviour {
     private static GameObject BigTextPrefab = null;
 
     public static void ShowBigText(string text) {
-        if (bigTextPrefab != null) {
-            Text txt = bigTextPrefab.transform.GetComponent<Text>();
+        if (bigTextObject != null) {
+            Text txt = bigTextObject.transform.GetComponent<Text>();
             txt.text = txt.text + "\n" + text;
         } else {
 
@@ -2661,11 +2661,11 @@ public class PlayerData : MonoBehaviour {
                 PlayerData.BigTextPrefab = Resources.Load<GameObject>("BigTextPrefab");
             }
 
-            bigTextPrefab = Instantiate(PlayerData.BigTextPrefab) as GameObject;
+            bigTextObject = Instantiate(PlayerData.BigTextPrefab);
 
-            bigTextPrefab.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);
-            bigTextPrefab.transform.GetComponent<Text>().text = text;
-            Destroy(bigTextPrefab, 3.5f);
+            bigTextObject.transform.SetParent(GameObject.Find("MainGameCanvas").transform, false);
+            bigTextObject.transform.GetComponent<Text>().text = text;
+            Destroy(bigTextObject, 3.5f);
         }
         SoundEffects.PlayNotification();
     }
