@@ -1,4 +1,4 @@
 public static class Constants {
-    // ApothecaryUpgradeScript sizes the same recipe arrays with 64.
+    // The size of the known-recipe arrays of both apothecaries.
     public const int MAX_RECIPES = 64;
 }

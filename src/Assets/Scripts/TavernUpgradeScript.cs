@@ -114,17 +114,17 @@ public class TavernUpgradeScript : MonoBehaviour
         if (fromlevel >= 5 || tavernNumber == 2) { retVal.MultiplyBy((System.Math.Pow(10, overallLevel-4)*3)); }
         return retVal;
     }
-    private float buildTime(int overallLevel)
+    private float buildTime(int level)
     {
         if (PlayerData.TESTING) { return 60; }
-        if (overallLevel ==  2) { return 600; }
-        if (overallLevel == 3) { return 3600; }
-        if (overallLevel == 4) { return 4 * 3600; }
-        if (overallLevel == 5) { return 12 * 3600; }
-        if (overallLevel == 6) { return 18 * 3600; }
-        if (overallLevel == 7) { return 24 * 3600; }
-        if (overallLevel == 8) { return 24 * 3600; }
-        if (overallLevel > 8) { return 1.5f * 24 * 3600; }
+        if (level ==  2) { return 600; }
+        if (level == 3) { return 3600; }
+        if (level == 4) { return 4 * 3600; }
+        if (level == 5) { return 12 * 3600; }
+        if (level == 6) { return 18 * 3600; }
+        if (level == 7) { return 24 * 3600; }
+        if (level == 8) { return 24 * 3600; }
+        if (level > 8) { return 1.5f * 24 * 3600; }
 
         return 45;
     }
